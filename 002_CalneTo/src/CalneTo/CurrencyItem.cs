@@ -1,0 +1,25 @@
+namespace CalneTo
+{
+	using i_code = Config.direction;
+	public class CurrencyItem
+	{
+		private string name;
+		private double val;
+		public i_code EDir = i_code.NA;
+		public string Name
+		{
+			get{return name;}
+			set{name = value;}
+		}
+		public double Val
+		{
+			get{return val;}
+			set{val = value;}
+		}
+		public CurrencyItem(){}
+		public CurrencyItem(double inVal)
+		{
+			val = inVal;
+		}
+	}
+}
