@@ -24,6 +24,15 @@ namespace Currency
 		public Color normalBtnForeColor;
 
 		/// <summary>
+		/// The language that every screen shows; it is kept in CalneTo.Config.
+		/// </summary>
+		public static string language
+		{
+			get { return CalneTo.Config.language; }
+			set { CalneTo.Config.language = value; }
+		}
+
+		/// <summary>
 		/// The highlighted style used for the main action, such as Save. Disabled text is black
 		/// here because it sits on a red background.
 		/// </summary>

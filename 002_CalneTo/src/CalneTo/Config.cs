@@ -19,7 +19,7 @@ namespace CalneTo
 		public static NumberFormatInfo devNFI = CultureInfo.CurrentCulture.NumberFormat;
 		public static string language = "English";
 		public static string updateURL = "http://updates.example/kwark/rates.txt";
-		public static string localPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\","");
+		public static string localPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 		public static string localDataDir = localPath+@"\Data";
 		public static string localDataIOSETS  =  localDataDir+@"\iosets.bin";
 		public static string localDataIOPAIRS  = localDataDir+@"\iopairs.bin";
