@@ -1,0 +1,393 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CalneTo;
+using Currency;
+using OpenNETCF.Windows.Forms;
+using Renvaren.Controls.SmartGrid;
+using Xunit;
+using static Tests.Program;
+
+namespace Tests
+{
+	/// <summary>
+	/// The jobs of Currency.exe, each through Form1 and its forms as a user drives them.
+	/// </summary>
+	public class ProgramTests : IDisposable
+	{
+		private Form1 form;
+
+		public ProgramTests()
+		{
+			Reset();
+		}
+
+		public void Dispose()
+		{
+			foreach (Form open in new ArrayList(Application.OpenForms))
+				open.Close();
+			Pump(20);
+		}
+
+		private SmartGrid Grid { get { return Get<SmartGrid>(form, "smartGrid1"); } }
+		private TextBox Amount { get { return Get<TextBox>(form, "textBox1"); } }
+		private ComboBox Combo { get { return Get<ComboBox>(form, "comboBox1"); } }
+		private MenuItem Menu(string name) { return Get<MenuItem>(form, name); }
+
+		[Fact]
+		public void StartShowsTheSplashThenTheMainWindowWithTheTrial()
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			form = Start();
+			Assert.True(watch.ElapsedMilliseconds >= 1000);
+			Assert.Null(Get<SplashForm>(form, "splash"));
+			Assert.True(form.Visible);
+			Assert.Equal("iFD Currency", form.Text);
+			Assert.Equal("Currency Sets", Get<ButtonEx>(form, "CrrSetBtn").Text);
+			Assert.Equal("Enter:", Get<Label>(form, "lEnter").Text);
+			Assert.Equal(7, Storage.dataHashTbl.Count);
+			Assert.Equal(7, Storage.olddataHashTbl.Count);
+			Assert.Equal("Euro", Storage.namesHashTbl["EUR"]);
+			Assert.Equal("TRIAL", Key().GetValue("KEY"));
+			Assert.Equal(DateTime.Today, new Currency.Registry().GetInstallDate());
+			Assert.True(Menu("menuItem1").Enabled);
+			Assert.True(Menu("menuItem3").Checked);
+			MenuItem language = Assert.Single(Menu("menuItemFile").MenuItems.Cast<MenuItem>());
+			Assert.Equal("English", language.Text);
+			Assert.True(language.Checked);
+		}
+
+		[Fact]
+		public void SetShowsEachMemberFromAndToTheBase()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP");
+			form = Start();
+			Assert.Equal("USD::EUR/GBP", Combo.Text);
+			Amount.Text = "100";
+			Assert.Equal(4, Grid.Rows.Count);
+			Assert.Equal(new[] { "100", "USD", " = ", "92.0000", "EUR", "-2.41545894", "-0.0242" }, Grid.Rows[0].StringData);
+			Assert.Equal("79.0000", Grid.Rows[1].StringData[3]);
+			Assert.Equal(new[] { "100", "EUR", " = ", "108.6957", "USD" }, Grid.Rows[2].StringData.Take(5));
+			Assert.Equal("GBP", Grid.Rows[3].StringData[1]);
+			Grid.DrawToBitmap(new System.Drawing.Bitmap(Grid.Width, Grid.Height), Grid.ClientRectangle);
+			Assert.NotNull(Grid.Cells[0, 1].Image);
+			Assert.NotNull(Grid.Cells[0, 4].Image);
+		}
+
+		[Fact]
+		public void PairShowsBothDirections()
+		{
+			SaveSets(CalneTo.Config.localDataIOPAIRS, "EUR:GBP");
+			form = Start();
+			Click(form, "CrrPairBrn");
+			Assert.Equal("EUR::GBP", Combo.Text);
+			Assert.Equal("Add Pair", Get<ButtonEx>(form, "AddBtn").Text);
+			Amount.Text = "10";
+			Assert.Equal(2, Grid.Rows.Count);
+			Assert.Equal(new[] { "10", "EUR", " = ", "8.5870", "GBP" }, Grid.Rows[0].StringData.Take(5));
+			Assert.Equal("11.6456", Grid.Rows[1].StringData[3]);
+		}
+
+		[Fact]
+		public void KeypadAndTypingEditTheAmount()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR");
+			form = Start();
+			Click(form, "b1");
+			Click(form, "bDot");
+			Click(form, "b5");
+			Click(form, "bDot");
+			Assert.Equal("1.5", Amount.Text);
+			Assert.Equal("1.3800", Grid.Rows[0].StringData[3]);
+			Click(form, "bDel");
+			Assert.Equal("1.", Amount.Text);
+			Amount.Text = "1a.2.3";
+			Assert.Equal("1.23", Amount.Text);
+			Amount.Text = ".5";
+			Assert.Equal("0.5", Amount.Text);
+			Assert.Equal(2, Grid.Rows.Count);
+			Amount.Text = "";
+			Assert.Equal(0, Grid.Rows.Count);
+		}
+
+		private AddSetForm AddFrom(string field, params string[] codes)
+		{
+			AddSetForm add = Get<AddSetForm>(form, field);
+			foreach (string code in codes)
+			{
+				Choose(Get<SmartGrid>(add, "smartGrid1"), code);
+				Click(add, "AddItemBtn");
+			}
+			return add;
+		}
+
+		[Fact]
+		public void AddSetAndAddPairSaveANewEntry()
+		{
+			form = Start();
+			Click(form, "AddBtn");
+			AddSetForm add = AddFrom("setForm", "EUR", "GBP", "USD");
+			Assert.Equal("EUR::GBP/USD", Get<Label>(add, "label1").Text);
+			SmartGrid picked = Get<SmartGrid>(add, "smartGrid2");
+			Choose(picked, "GBP");
+			Click(add, "DeleteBtn");
+			Assert.Equal(new[] { "AUD", "CAD", "CHF", "GBP", "JPY" }, Codes(Get<SmartGrid>(add, "smartGrid1")));
+			using (Answers answers = new Answers())
+			{
+				Click(add, "SaveBtn");
+				Assert.Equal("Item Saved!", Assert.Single(answers.Texts));
+			}
+			Assert.Equal(new object[] { "EUR::USD" }, Combo.Items.Cast<object>().ToArray());
+			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOSETS));
+
+			Click(form, "CrrPairBrn");
+			Click(form, "AddBtn");
+			add = AddFrom("pairForm", "CHF", "JPY");
+			Assert.False(Get<ButtonEx>(add, "AddItemBtn").Enabled);
+			using (new Answers())
+				Click(add, "SaveBtn");
+			Assert.Equal("CHF::JPY", Combo.Text);
+			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOPAIRS));
+		}
+
+		[Fact]
+		public void EditSetReplacesTheEntry()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP", "AUD:CAD");
+			form = Start();
+			Click(form, "EditBtn");
+			AddSetForm edit = Get<AddSetForm>(form, "setForm");
+			Assert.Equal(new[] { "USD", "EUR", "GBP" }, Codes(Get<SmartGrid>(edit, "smartGrid2")));
+			Choose(Get<SmartGrid>(edit, "smartGrid2"), "GBP");
+			Click(edit, "DeleteBtn");
+			AddFrom("setForm", "JPY");
+			using (new Answers())
+				Click(edit, "SaveBtn");
+			Assert.Equal(new object[] { "AUD::CAD", "USD::EUR/JPY" }, Combo.Items.Cast<object>().ToArray());
+			Assert.Equal(2, new IOSets().LoadSets(CalneTo.Config.localDataIOSETS).Count);
+		}
+
+		[Fact]
+		public void RemoveSetAndRemovePairAfterTheConfirmation()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR", "AUD:CAD");
+			SaveSets(CalneTo.Config.localDataIOPAIRS, "EUR:GBP", "CHF:JPY");
+			form = Start();
+			Combo.SelectedIndex = 1;
+			using (Answers answers = new Answers(DialogResult.Yes))
+			{
+				Click(form, "RemoveBtn");
+				Assert.Equal("Do you want to remove AUD::CAD", Assert.Single(answers.Texts));
+			}
+			Assert.Equal(new object[] { "USD::EUR" }, Combo.Items.Cast<object>().ToArray());
+			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOSETS));
+			Click(form, "CrrPairBrn");
+			using (new Answers(DialogResult.No))
+				Click(form, "RemoveBtn");
+			Assert.Equal(2, Combo.Items.Count);
+			using (new Answers(DialogResult.Yes))
+				Click(form, "RemoveBtn");
+			Assert.Equal(new object[] { "CHF::JPY" }, Combo.Items.Cast<object>().ToArray());
+		}
+
+		[Fact]
+		public void RatesListEveryCurrencyAgainstTheChosenBase()
+		{
+			form = Start();
+			Click(form, "RatesBtn");
+			SmartGrid picker = Get<SmartGrid>(form, "smartGrid2");
+			SmartGrid rates = Get<SmartGrid>(form, "smartGrid3");
+			Assert.True(Get<Panel>(form, "panel3").Visible);
+			Assert.Equal(7, picker.Rows.Count);
+			using (Answers answers = new Answers(DialogResult.Yes))
+			{
+				Choose(picker, "EUR");
+				Assert.Equal("Set EUR as base?", Assert.Single(answers.Texts));
+			}
+			Assert.True(rates.Visible);
+			Assert.Equal("1 EUR = ", rates.Columns[3].HeaderText);
+			Assert.Equal(new[] { "AUD", "CAD", "CHF", "GBP", "JPY", "USD" }, Codes(rates));
+			Assert.Equal("1.087", rates.Rows[5].StringData[3]);
+			Choose(rates, "USD");
+			Click(form, "ChangeBtn");
+			Assert.Equal("1 USD = ", rates.Columns[3].HeaderText);
+			Assert.Equal("0.920", rates.Rows[Array.IndexOf(Codes(rates), "EUR")].StringData[3]);
+			rates.ActivateCell(-1, -1);
+			Click(form, "ChangeBtn");
+			Assert.True(picker.Visible);
+			Assert.False(rates.Visible);
+		}
+
+		[Fact]
+		public void ManualUpdateSetsAndLoadsRates()
+		{
+			form = Start();
+			Menu("menuItemManualUpdate").PerformClick();
+			ManualRatesForm manual = Get<ManualRatesForm>(form, "RatesForm");
+			SmartGrid grid = Get<SmartGrid>(manual, "smartGrid1");
+			Assert.Equal(7, grid.Rows.Count);
+			Choose(grid, "USD");
+			Assert.False(Get<ButtonEx>(manual, "SaveBtn").Enabled);
+			Choose(grid, "EUR");
+			Assert.Equal("USD/EUR", Get<TextBox>(manual, "textBox1").Text);
+			Assert.Equal("0.92", Get<TextBox>(manual, "textBox2").Text);
+			Click(manual, "bBack");
+			Click(manual, "b5");
+			Assert.Equal("0.95", Get<TextBox>(manual, "textBox2").Text);
+			using (Answers answers = new Answers())
+			{
+				Click(manual, "SaveBtn");
+				Assert.Equal("Rate saved.", Assert.Single(answers.Texts));
+			}
+			indexedHash saved = new indexedHash();
+			new RuntimeStorage().LoadHash(Path.Combine(DataDir, "manual.bin"), saved);
+			Assert.Equal(0.95, saved["EUR"]);
+			using (new Answers())
+				Click(manual, "LoadBtn");
+			Assert.Equal(0.92, Storage.manualdataHashTbl["EUR"]);
+		}
+
+		[Fact]
+		public void SetsUseTheChosenRateTable()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR");
+			indexedHash manual = new indexedHash();
+			manual.Add("USD", 1.0);
+			manual.Add("EUR", 2.0);
+			new RuntimeStorage().SaveHash(Path.Combine(DataDir, "manual.bin"), manual);
+			form = Start();
+			Amount.Text = "10";
+			Assert.Equal("9.2000", Grid.Rows[0].StringData[3]);
+			Menu("menuItem4").PerformClick();
+			Assert.False(Menu("menuItem3").Checked);
+			Assert.Equal("20.0000", Grid.Rows[0].StringData[3]);
+			Grid.DrawToBitmap(new System.Drawing.Bitmap(Grid.Width, Grid.Height), Grid.ClientRectangle);
+			Assert.Equal("NA", Grid.Cells[0, 5].Text);
+			Grid.ScrollHPos = 3;
+			Grid.DrawToBitmap(new System.Drawing.Bitmap(Grid.Width, Grid.Height), Grid.ClientRectangle);
+			Assert.Equal("NA", Grid.Cells[0, 6].Text);
+			Menu("menuItem3").PerformClick();
+			Assert.Equal("9.2000", Grid.Rows[0].StringData[3]);
+		}
+
+		[Fact]
+		public void LanguageRelabelsAndIsKeptForTheNextStart()
+		{
+			File.Copy(Path.Combine(Folder, @"Languages/LangEnglish.dll"), Path.Combine(Folder, @"Languages/LangCopy.dll"), true);
+			try
+			{
+				form = Start();
+				MenuItem copy = Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English");
+				copy.PerformClick();
+				string copied = ResourseReader.GetExternalValue("23", "System", "Copy");
+				Assert.NotEqual("Currency Sets", copied);
+				Assert.Equal(copied, Get<ButtonEx>(form, "CrrSetBtn").Text);
+				form.Close();
+				Assert.Equal("Copy", Key().GetValue("Language"));
+				form = Start();
+				Assert.Equal("Copy", CalneTo.Config.language);
+				Assert.Equal(copied, Get<ButtonEx>(form, "CrrSetBtn").Text);
+				Assert.True(Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").Checked);
+				Assert.Equal(DateTime.Today, new Currency.Registry().GetInstallDate());
+			}
+			finally
+			{
+				File.Delete(Path.Combine(Folder, @"Languages/LangCopy.dll"));
+			}
+		}
+
+		[Fact]
+		public void RegisterShowsTheTrialAndRefusesAWrongSerial()
+		{
+			form = Start();
+			Menu("menuItemRegister").PerformClick();
+			RegisterForm register = OpenForm<RegisterForm>();
+			Assert.Equal("Trial end date: " + DateTime.Today.AddDays(15), Get<Label>(register, "label3").Text);
+			Get<TextBox>(register, "textBox1").Focus();
+			Get<TextBox>(register, "textBox1").Text = "000000000001";
+			using (Answers answers = new Answers())
+			{
+				Click(register, "OkBtn");
+				Assert.Equal("Serial number 000000000001 is not valid!", Assert.Single(answers.Texts));
+			}
+			Assert.Equal("TRIAL", Key().GetValue("KEY"));
+			Click(register, "CancelBtn");
+			Assert.Null(OpenForm<RegisterForm>());
+		}
+
+		[Fact]
+		public void StartChecksTheClockAndTheTrial()
+		{
+			form = Start();
+			form.Close();
+			Key().SetValue("Start Year", DateTime.Today.Year + 1);
+			using (Answers answers = new Answers())
+			{
+				form = new Form1();
+				// Form1_Load closes the form; Mono's Form then fails to set the menu of the
+				// closed window, so the program ends there.
+				Assert.Throws<NullReferenceException>(() => form.Show());
+				Assert.Equal("The system date is earlier than the last start. Please set the correct date.", Assert.Single(answers.Texts));
+			}
+			Assert.True(form.IsDisposed);
+
+			Key().SetValue("Start Year", DateTime.Today.Year);
+			DateTime installed = DateTime.Today.AddDays(-14);
+			Key().SetValue("Install Year", installed.Year);
+			Key().SetValue("Install Month", installed.Month);
+			Key().SetValue("Install Day", installed.Day);
+			using (Answers answers = new Answers())
+			{
+				form = Start();
+				Assert.Equal("Your trial period ends soon. Please register.", Assert.Single(answers.Texts));
+			}
+			Assert.True(Get<MenuItem>(form, "menuItem1").Enabled);
+		}
+
+		[Fact]
+		public void HelpAndAboutAreWrittenAndHandedToTheShell()
+		{
+			form = Start();
+			StringWriter output = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Menu("menuItem7").PerformClick();
+				Menu("menuItem6").PerformClick();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			string help = Folder + @"\Help\Help.html";
+			Assert.Equal(new[] { help, Folder + @"\Help\About.htm" }, output.ToString().Trim().Split('\n'));
+			Assert.Contains("iFD Currency", File.ReadAllText(help));
+			Assert.Contains("iFD Currency", File.ReadAllText(Path.Combine(Folder, "Help/About.htm")));
+			form.Close();
+			Assert.False(Directory.Exists(Path.Combine(Folder, "Help")));
+		}
+
+		[Fact]
+		public void ArrowKeysMoveTheActiveRowWithinTheRows()
+		{
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP");
+			form = Start();
+			Amount.Text = "1";
+			KeyEventArgs down = new KeyEventArgs(Keys.Down), up = new KeyEventArgs(Keys.Up);
+			Call(form, "Form1_KeyDown", form, down);
+			Assert.Equal(0, Grid.ActiveRowIndex);
+			for (int i = 0; i < 5; i++)
+				Call(form, "Form1_KeyDown", form, down);
+			Assert.Equal(3, Grid.ActiveRowIndex);
+			Call(form, "Form1_KeyDown", form, up);
+			Assert.Equal(2, Grid.ActiveRowIndex);
+			for (int i = 0; i < 5; i++)
+				Call(form, "Form1_KeyDown", form, up);
+			Assert.Equal(0, Grid.ActiveRowIndex);
+		}
+	}
+}

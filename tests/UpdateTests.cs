@@ -1,0 +1,82 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using CalneTo;
+using Currency;
+using Renvaren.Controls.SmartGrid;
+using Xunit;
+using static Tests.Program;
+
+namespace Tests
+{
+	/// <summary>
+	/// Online Update against the stand-in rates server, which the program reaches through
+	/// http_proxy (tests/run.sh sets it).
+	/// </summary>
+	public class UpdateTests : IDisposable
+	{
+		private Form1 form;
+		private string rates = Path.Combine(DataDir, "rates.txt");
+		private string oldRates = Path.Combine(DataDir, "rates_old.txt");
+
+		public UpdateTests()
+		{
+			Reset();
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR");
+		}
+
+		public void Dispose()
+		{
+			form.Close();
+			Pump(20);
+		}
+
+		private Answers Update(int boxes)
+		{
+			Get<TextBox>(form, "textBox1").Text = "100";
+			Answers answers = new Answers(DialogResult.Yes);
+			Get<MenuItem>(form, "menuItem1").PerformClick();
+			WaitFor(() => answers.Texts.Count == boxes, 10000);
+			answers.Dispose();
+			return answers;
+		}
+
+		[Fact]
+		public void OnlineUpdateKeepsTheFormerRatesAndShowsTheNewOnes()
+		{
+			string served = Path.Combine(Folder, "served.txt");
+			File.WriteAllText(served, "USD1,EUR0.8,GBP0.7,JPY150,CHF0.9,CAD1.4,AUD1.6!");
+			string former = File.ReadAllText(rates);
+			RatesServer.RatesServer server = new RatesServer.RatesServer(new Uri(Environment.GetEnvironmentVariable("http_proxy")).Port, served);
+			server.Start();
+			Answers answers;
+			try
+			{
+				form = Start();
+				answers = Update(3);
+			}
+			finally
+			{
+				server.Stop();
+			}
+			Assert.Equal(new[] { "Do you have internet connection?", "Press ok and please wait", "Update successful" }, answers.Texts);
+			Assert.Equal(File.ReadAllText(served), File.ReadAllText(rates));
+			Assert.Equal(former, File.ReadAllText(oldRates));
+			Row row = Get<SmartGrid>(form, "smartGrid1").Rows[0];
+			Assert.Equal(new[] { "100", "USD", " = ", "80.0000", "EUR", "+16.30434783", "+0.163" }, row.StringData);
+		}
+
+		[Fact]
+		public void WithoutAServerTheUpdateEndsInItsErrors()
+		{
+			string former = File.ReadAllText(rates), formerOld = File.ReadAllText(oldRates);
+			form = Start();
+			Answers answers = Update(4);
+			Assert.Equal(4, answers.Texts.Count);
+			Assert.Equal("Can't update now, please make sure you have internet connection and try again!", answers.Texts[3]);
+			Assert.Equal(former, File.ReadAllText(rates));
+			Assert.Equal(formerOld, File.ReadAllText(oldRates));
+		}
+	}
+}
