@@ -117,6 +117,15 @@ namespace Tests
 			return null;
 		}
 
+		/// <summary>Every text of a control and its children came from the language file.</summary>
+		public static void AssertEnglish(Control control)
+		{
+			Xunit.Assert.DoesNotContain("{Lang", control.Text);
+			Xunit.Assert.DoesNotContain("FATAL ERROR", control.Text);
+			foreach (Control child in control.Controls)
+				AssertEnglish(child);
+		}
+
 		public static void Pump(int ms)
 		{
 			DateTime end = DateTime.Now.AddMilliseconds(ms);

@@ -58,6 +58,13 @@ namespace Tests
 			MenuItem language = Assert.Single(Menu("menuItemFile").MenuItems.Cast<MenuItem>());
 			Assert.Equal("English", language.Text);
 			Assert.True(language.Checked);
+			AssertEnglish(form);
+			foreach (MenuItem menu in form.Menu.MenuItems)
+				foreach (MenuItem item in menu.MenuItems)
+					Assert.DoesNotContain("{Lang", item.Text + menu.Text);
+			Menu("menuItem4").PerformClick();
+			Assert.True(form.Visible);
+			Assert.Equal(7, Storage.manualdataHashTbl.Count);
 		}
 
 		[Fact]
@@ -131,6 +138,7 @@ namespace Tests
 			Click(form, "AddBtn");
 			AddSetForm add = AddFrom("setForm", "EUR", "GBP", "USD");
 			Assert.Equal("EUR::GBP/USD", Get<Label>(add, "label1").Text);
+			AssertEnglish(add);
 			SmartGrid picked = Get<SmartGrid>(add, "smartGrid2");
 			Choose(picked, "GBP");
 			Click(add, "DeleteBtn");
@@ -202,6 +210,7 @@ namespace Tests
 			SmartGrid rates = Get<SmartGrid>(form, "smartGrid3");
 			Assert.True(Get<Panel>(form, "panel3").Visible);
 			Assert.Equal(7, picker.Rows.Count);
+			AssertEnglish(Get<Panel>(form, "panel3"));
 			using (Answers answers = new Answers(DialogResult.Yes))
 			{
 				Choose(picker, "EUR");
@@ -229,6 +238,7 @@ namespace Tests
 			ManualRatesForm manual = Get<ManualRatesForm>(form, "RatesForm");
 			SmartGrid grid = Get<SmartGrid>(manual, "smartGrid1");
 			Assert.Equal(7, grid.Rows.Count);
+			AssertEnglish(manual);
 			Choose(grid, "USD");
 			Assert.False(Get<ButtonEx>(manual, "SaveBtn").Enabled);
 			Choose(grid, "EUR");
@@ -306,6 +316,7 @@ namespace Tests
 			Menu("menuItemRegister").PerformClick();
 			RegisterForm register = OpenForm<RegisterForm>();
 			Assert.Equal("Trial end date: " + DateTime.Today.AddDays(15), Get<Label>(register, "label3").Text);
+			AssertEnglish(register);
 			Get<TextBox>(register, "textBox1").Focus();
 			Get<TextBox>(register, "textBox1").Text = "000000000001";
 			using (Answers answers = new Answers())

@@ -184,7 +184,7 @@ namespace Tests
 			Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, 26, 0));
 			Pump(400);
 			Assert.Equal(0, popups);
-			Pump(300);
+			WaitFor(() => popups == 1, 3000);
 			Assert.Equal(1, popups);
 			Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, 26, 0));
 

@@ -5,6 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests/Tests.csproj -nologo -v q
 tmp=$(mktemp -d)
+trap 'rm -rf "$tmp"' EXIT
 cp -r run/. tests/bin/. "$tmp"/
 cd "$tmp"
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$tmp/registry" http_proxy=http://127.0.0.1:18765
