@@ -286,8 +286,6 @@ namespace Tests
 			Assert.False(grid.DbConnector.IsOpen);
 		}
 
-		private Form1Like images = new Form1Like();
-
 		private class Form1Like : Form
 		{
 			public ImageList imageList1 = new ImageList();
@@ -296,6 +294,7 @@ namespace Tests
 		[Fact]
 		public void LoadXmlGivesStylesColumnsPropertiesAndImages()
 		{
+			Form1Like images = new Form1Like();
 			images.Show();
 			Bitmap flag = new Bitmap(4, 4);
 			MemoryStream png = new MemoryStream();
