@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -124,6 +125,15 @@ namespace Tests
 			Xunit.Assert.DoesNotContain("FATAL ERROR", control.Text);
 			foreach (Control child in control.Controls)
 				AssertEnglish(child);
+		}
+
+		/// <summary>The form's control of that field is shown whole inside the form's client area.</summary>
+		public static void AssertInside(Form form, string name)
+		{
+			Control control = Get<Control>(form, name);
+			Xunit.Assert.True(control.Visible, name);
+			Rectangle shown = form.RectangleToClient(control.RectangleToScreen(control.ClientRectangle));
+			Xunit.Assert.True(form.ClientRectangle.Contains(shown), name + " at " + shown + " outside " + form.ClientRectangle);
 		}
 
 		public static void Pump(int ms)

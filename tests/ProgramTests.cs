@@ -59,6 +59,8 @@ namespace Tests
 			Assert.Equal("English", language.Text);
 			Assert.True(language.Checked);
 			AssertEnglish(form);
+			foreach (string name in new[] { "AddBtn", "EditBtn", "RemoveBtn", "b1", "b2", "b3", "b4", "b5", "b6", "b7", "b8", "b9", "bDot", "b0", "bDel" })
+				AssertInside(form, name);
 			foreach (MenuItem menu in form.Menu.MenuItems)
 				foreach (MenuItem item in menu.MenuItems)
 					Assert.DoesNotContain("{Lang", item.Text + menu.Text);

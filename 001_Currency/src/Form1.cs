@@ -157,7 +157,7 @@ namespace Currency
         /// </summary>
         public void SetSystemSizes()
         {
-            int dWidth = this.Size.Width / 3;
+            int dWidth = this.ClientSize.Width / 3;
             CrrSetBtn.Size = new System.Drawing.Size(dWidth,20);
             CrrSetBtn.Location = new System.Drawing.Point(0,0);
             CrrPairBrn.Size = new System.Drawing.Size(dWidth,20);
@@ -208,15 +208,15 @@ namespace Currency
             bDel.Location = new System.Drawing.Point(buttonWidth*2,buttonHeight*3);
 
             AddBtn.Size = new System.Drawing.Size(dWidth,20);
-            AddBtn.Location = new System.Drawing.Point(0,this.Size.Height-20);
+            AddBtn.Location = new System.Drawing.Point(0,this.ClientSize.Height-20);
 
             EditBtn.Size = new System.Drawing.Size(dWidth,20);
-            EditBtn.Location = new System.Drawing.Point(dWidth,this.Size.Height-20);
+            EditBtn.Location = new System.Drawing.Point(dWidth,this.ClientSize.Height-20);
 
             RemoveBtn.Size = new System.Drawing.Size(dWidth,20);
-            RemoveBtn.Location = new System.Drawing.Point(dWidth*2,this.Size.Height-20);
+            RemoveBtn.Location = new System.Drawing.Point(dWidth*2,this.ClientSize.Height-20);
 
-            this.smartGrid1.Size = new System.Drawing.Size(this.Size.Width,AddBtn.Location.Y-(pKBD.Location.Y+pKBD.Size.Height+2));
+            this.smartGrid1.Size = new System.Drawing.Size(this.ClientSize.Width,AddBtn.Location.Y-(pKBD.Location.Y+pKBD.Size.Height+2));
             this.smartGrid1.Location = new System.Drawing.Point(0,pKBD.Location.Y+2+pKBD.Size.Height);
         }
         public void SetSystemNames()
