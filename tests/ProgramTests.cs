@@ -187,6 +187,7 @@ namespace Tests
 			SaveSets(CalneTo.Config.localDataIOPAIRS, "EUR:GBP", "CHF:JPY");
 			form = Start();
 			Combo.SelectedIndex = 1;
+			Amount.Text = "100";
 			using (Answers answers = new Answers(DialogResult.Yes))
 			{
 				Click(form, "RemoveBtn");
@@ -195,6 +196,7 @@ namespace Tests
 			Assert.Equal(new object[] { "USD::EUR" }, Combo.Items.Cast<object>().ToArray());
 			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOSETS));
 			Click(form, "CrrPairBrn");
+			Amount.Text = "100";
 			using (new Answers(DialogResult.No))
 				Click(form, "RemoveBtn");
 			Assert.Equal(2, Combo.Items.Count);

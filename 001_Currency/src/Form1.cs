@@ -1291,7 +1291,7 @@ namespace Currency
 		/// </summary>
 		private void CalcSets()
 		{
-		if(setIndex != -1 || comboBox1.Items.Count!=0)
+		if(setIndex != -1 && comboBox1.Items.Count!=0)
 		{
 		switch(myEnum)	
 		{
