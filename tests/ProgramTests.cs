@@ -212,8 +212,9 @@ namespace Tests
 			Click(form, "RatesBtn");
 			SmartGrid picker = Get<SmartGrid>(form, "smartGrid2");
 			SmartGrid rates = Get<SmartGrid>(form, "smartGrid3");
+			string[] all = { "AUD", "CAD", "CHF", "EUR", "GBP", "JPY", "USD" };
 			Assert.True(Get<Panel>(form, "panel3").Visible);
-			Assert.Equal(7, picker.Rows.Count);
+			Assert.Equal(all, Codes(picker));
 			AssertEnglish(Get<Panel>(form, "panel3"));
 			using (Answers answers = new Answers(DialogResult.Yes))
 			{
@@ -232,6 +233,9 @@ namespace Tests
 			Click(form, "ChangeBtn");
 			Assert.True(picker.Visible);
 			Assert.False(rates.Visible);
+			Click(form, "CrrSetBtn");
+			Click(form, "RatesBtn");
+			Assert.Equal(all, Codes(picker));
 		}
 
 		[Fact]

@@ -69,7 +69,7 @@ namespace Currency
 		}
 
 		/// <summary>
-		/// Adds to smartGrid1 each sorted currency that has no row in smartGrid2, matched by the
+		/// Adds to smartGrid1 each sorted currency that has no row in smartGrid1 yet, matched by the
 		/// code in column 1.
 		/// </summary>
 		private void ReloadItems()
@@ -82,9 +82,9 @@ namespace Currency
 														  i.ToString(), 
 														  (string)this.arrValues[i], 
 														  (string)CalneTo.Storage.namesHashTbl[(string)this.arrValues[i]]};
-				for(int j=0;j<this.smartGrid2.Rows.Count;j++)
+				for(int j=0;j<this.smartGrid1.Rows.Count;j++)
 				{
-					if(this.smartGrid2.Rows[j].StringData[1] != (string)this.arrValues[i])
+					if(this.smartGrid1.Rows[j].StringData[1] != (string)this.arrValues[i])
 					{
 						test = false;
 					}
