@@ -325,6 +325,13 @@ namespace Tests
 			RegisterForm register = OpenForm<RegisterForm>();
 			Assert.Equal("Trial end date: " + DateTime.Today.AddDays(15), Get<Label>(register, "label3").Text);
 			AssertEnglish(register);
+			foreach (string name in new[] { "OkBtn", "CancelBtn" })
+			{
+				ButtonEx button = Get<ButtonEx>(register, name);
+				AssertInside(register, name);
+				System.Drawing.Size text = TextRenderer.MeasureText(button.Text, button.Font);
+				Assert.True(button.Width >= text.Width && button.Height >= text.Height, name + " " + button.Size + " can't show " + text);
+			}
 			Get<TextBox>(register, "textBox1").Focus();
 			Get<TextBox>(register, "textBox1").Text = "000000000001";
 			using (Answers answers = new Answers())

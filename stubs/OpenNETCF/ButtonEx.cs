@@ -40,6 +40,12 @@ namespace OpenNETCF.Windows.Forms
 			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer, true);
 		}
 
+		// A button that sets no size gets one that holds a short text at the height of the others.
+		protected override Size DefaultSize
+		{
+			get { return new Size(72, 20); }
+		}
+
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			pressed = true;
