@@ -136,6 +136,18 @@ namespace Tests
 			Xunit.Assert.True(form.ClientRectangle.Contains(shown), name + " at " + shown + " outside " + form.ClientRectangle);
 		}
 
+		/// <summary>
+		/// A message to a control as the message loop hands it on: a key goes through
+		/// PreProcessMessage first, and only what that leaves reaches WndProc.
+		/// </summary>
+		public static void Send(Control control, int msg, int wParam, int lParam)
+		{
+			Message message = Message.Create(control.Handle, msg, (IntPtr)wParam, (IntPtr)lParam);
+			if (!control.PreProcessMessage(ref message))
+				Call(control, "WndProc", message);
+			Pump(10);
+		}
+
 		public static void Pump(int ms)
 		{
 			DateTime end = DateTime.Now.AddMilliseconds(ms);

@@ -400,20 +400,24 @@ namespace Tests
 		[Fact]
 		public void ArrowKeysMoveTheActiveRowWithinTheRows()
 		{
-			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP");
+			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP,JPY");
 			form = Start();
 			Amount.Text = "1";
-			KeyEventArgs down = new KeyEventArgs(Keys.Down), up = new KeyEventArgs(Keys.Up);
-			Call(form, "Form1_KeyDown", form, down);
+			Assert.Equal(6, Grid.Rows.Count);
+			Pump(50);
+			int y = Grid.ColumnHeaderHeight + SmartGrid.DefaultRowHeight / 2;
+			Send(Grid, 0x201, 1, y << 16 | 60);
+			Send(Grid, 0x202, 0, y << 16 | 60);
 			Assert.Equal(0, Grid.ActiveRowIndex);
-			for (int i = 0; i < 5; i++)
-				Call(form, "Form1_KeyDown", form, down);
-			Assert.Equal(3, Grid.ActiveRowIndex);
-			Call(form, "Form1_KeyDown", form, up);
+			Assert.True(Grid.Focused);
+			Send(Grid, 0x100, (int)Keys.Down, 0);
+			Send(Grid, 0x100, (int)Keys.Down, 0);
 			Assert.Equal(2, Grid.ActiveRowIndex);
+			Send(Grid, 0x100, (int)Keys.Up, 0);
+			Assert.Equal(1, Grid.ActiveRowIndex);
 			for (int i = 0; i < 5; i++)
-				Call(form, "Form1_KeyDown", form, up);
-			Assert.Equal(0, Grid.ActiveRowIndex);
+				Send(Grid, 0x100, (int)Keys.Down, 0);
+			Assert.Equal(5, Grid.ActiveRowIndex);
 		}
 	}
 }

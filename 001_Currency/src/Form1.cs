@@ -1045,6 +1045,7 @@ namespace Currency
 			this.Menu = this.mainMenu1;
 			this.MinimizeBox = false;
 			this.Text = "iFD Currency";
+			this.KeyPreview = true;
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form1_KeyDown);
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1_Closing);
 			this.Load += new System.EventHandler(this.Form1_Load);

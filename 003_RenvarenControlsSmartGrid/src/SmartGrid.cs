@@ -704,6 +704,20 @@ namespace Renvaren.Controls.SmartGrid
 			}
 		}
 
+		// Sipky su vstupne klavesy grid-u, nie presun fokusu
+		override protected bool IsInputKey(Keys keyData)
+		{
+			switch (keyData)
+			{
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Up:
+				case Keys.Down:
+					return true;
+			}
+			return base.IsInputKey(keyData);
+		}
+
 		// Kurzorova navigacia v grid-e
 		override protected void OnKeyDown(KeyEventArgs e)
 		{
