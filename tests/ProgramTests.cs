@@ -400,24 +400,28 @@ namespace Tests
 		[Fact]
 		public void ArrowKeysMoveTheActiveRowWithinTheRows()
 		{
+			const int WM_KEYDOWN = 0x100, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
 			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR,GBP,JPY");
 			form = Start();
 			Amount.Text = "1";
 			Assert.Equal(6, Grid.Rows.Count);
 			Pump(50);
-			int y = Grid.ColumnHeaderHeight + SmartGrid.DefaultRowHeight / 2;
-			Send(Grid, 0x201, 1, y << 16 | 60);
-			Send(Grid, 0x202, 0, y << 16 | 60);
+			int firstRow = (Grid.ColumnHeaderHeight + SmartGrid.DefaultRowHeight / 2) << 16 | 60;
+			Send(Grid, WM_LBUTTONDOWN, 1, firstRow);
+			Send(Grid, WM_LBUTTONUP, 0, firstRow);
 			Assert.Equal(0, Grid.ActiveRowIndex);
 			Assert.True(Grid.Focused);
-			Send(Grid, 0x100, (int)Keys.Down, 0);
-			Send(Grid, 0x100, (int)Keys.Down, 0);
+			Send(Grid, WM_KEYDOWN, (int)Keys.Down, 0);
+			Send(Grid, WM_KEYDOWN, (int)Keys.Down, 0);
 			Assert.Equal(2, Grid.ActiveRowIndex);
-			Send(Grid, 0x100, (int)Keys.Up, 0);
+			Send(Grid, WM_KEYDOWN, (int)Keys.Up, 0);
 			Assert.Equal(1, Grid.ActiveRowIndex);
 			for (int i = 0; i < 5; i++)
-				Send(Grid, 0x100, (int)Keys.Down, 0);
+				Send(Grid, WM_KEYDOWN, (int)Keys.Down, 0);
 			Assert.Equal(5, Grid.ActiveRowIndex);
+			for (int i = 0; i < 7; i++)
+				Send(Grid, WM_KEYDOWN, (int)Keys.Up, 0);
+			Assert.Equal(0, Grid.ActiveRowIndex);
 		}
 	}
 }
