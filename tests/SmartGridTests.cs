@@ -286,6 +286,34 @@ namespace Tests
 			Assert.False(grid.DbConnector.IsOpen);
 		}
 
+		[Fact]
+		public void DirtyTellsThatTheCellsNeededARebuild()
+		{
+			grid.Columns.Add(new Column(100, "code", "Code"));
+			Draw();
+			System.Reflection.PropertyInfo dirty = typeof(SmartGrid).GetProperty("Dirty", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.False((bool)dirty.GetValue(grid));
+			AddRows(new[] { "USD" });
+			Assert.True((bool)dirty.GetValue(grid));
+			Assert.False((bool)dirty.GetValue(grid));
+		}
+
+		[Fact]
+		public void DockingKeepsTheScrollPositionsInTheBarsRange()
+		{
+			for (int i = 0; i < 6; i++)
+				grid.Columns.Add(new Column(75, "c" + i, "C" + i));
+			for (int i = 0; i < 12; i++)
+				AddRows(new[] { "r" + i, "", "", "", "", "" });
+			Draw();
+			grid.ScrollHPos = 4;
+			grid.ScrollVPos = 10;
+			grid.DockedColumns = 3;
+			grid.DockedRows = 8;
+			Assert.Equal(2, grid.ScrollHPos);
+			Assert.Equal(3, grid.ScrollVPos);
+		}
+
 		private class Form1Like : Form
 		{
 			public ImageList imageList1 = new ImageList();

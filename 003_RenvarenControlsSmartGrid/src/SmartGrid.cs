@@ -449,14 +449,15 @@ namespace Renvaren.Controls.SmartGrid
 
 		/// <summary>
 		/// Reading this property has a side effect: it calls Validate, which may rebuild the cells
-		/// and move the state to Changed.
+		/// and move the state to Changed. It tells whether the cells needed that rebuild.
 		/// </summary>
 		protected internal bool Dirty
 		{
 			get
 			{
+				bool bDirty = (m_drawState == DrawState.Scrolled || m_drawState == DrawState.Empty);
 				Validate();
-				return (m_drawState == DrawState.Scrolled || m_drawState == DrawState.Empty);
+				return bDirty;
 			}
 		}
 
@@ -1005,7 +1006,7 @@ namespace Renvaren.Controls.SmartGrid
 			m_bmpBuffer = new System.Drawing.Bitmap(sx, sy);
 			m_grBuffer = Graphics.FromImage(m_bmpBuffer);
 			m_bmpTmp = new System.Drawing.Bitmap(sx, sy);
-			m_grTmp = Graphics.FromImage(m_bmpBuffer);
+			m_grTmp = Graphics.FromImage(m_bmpTmp);
 			m_drawState = DrawState.Empty;
 		}
 
@@ -1176,8 +1177,8 @@ namespace Renvaren.Controls.SmartGrid
 			m_hScrollBar.Minimum = 0;
 			// The page size is estimated from DefaultColumnWidth rather than the real column
 			// widths. If the value is not positive, it is clamped to 1.
-			int largeChange = Width / DefaultColumnWidth - m_cDockedCols;
-			m_hScrollBar.LargeChange = largeChange > 0 ? largeChange : 1;
+			int largeChange = Math.Max(Width / DefaultColumnWidth - m_cDockedCols, 1);
+			m_hScrollBar.LargeChange = largeChange;
 			int maximum = m_colColumns.Count - m_cDockedCols - 1;
 			int realMaximum = maximum + largeChange - 1;
 			if (realMaximum < 0)
@@ -1309,8 +1310,8 @@ namespace Renvaren.Controls.SmartGrid
 			m_vScrollBar.Minimum = 0;
 			// Works the same way as the horizontal case, using DefaultRowHeight and the non-docked
 			// row count.
-			int largeChange = Height / DefaultRowHeight - m_cDockedRows;
-			m_vScrollBar.LargeChange = largeChange > 0 ? largeChange : 1;
+			int largeChange = Math.Max(Height / DefaultRowHeight - m_cDockedRows, 1);
+			m_vScrollBar.LargeChange = largeChange;
 			int maximum = m_colRows.Count - m_cDockedRows - 1;
 			int realMaximum = maximum + largeChange - 1;
 			if (realMaximum < 0)
