@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using CalneTo;
 using Xunit;
@@ -53,6 +54,11 @@ namespace Tests
 			new RuntimeStorage().LoadHash(file, read);
 			Assert.Equal(2, read.Count);
 			Assert.Equal(149.5, read["JPY"]);
+			int usd = read[0][0].Equals("USD") ? 0 : 1;
+			read[usd] = new object[] { "EUR", 0.9 };
+			Assert.Equal(2, read.Count);
+			Assert.Null(read["USD"]);
+			Assert.Equal(0.9, read["EUR"]);
 			new RuntimeStorage().LoadNames();
 			Assert.Equal("Swiss Franc", Storage.namesHashTbl["CHF"]);
 			Assert.Equal("Australian Dollar", Storage.namesHashTbl["AUD"]);
@@ -74,6 +80,13 @@ namespace Tests
 			io.SaveSets(file);
 			ArrayList sets = new IOSets().LoadSets(file);
 			Assert.Equal(2, sets.Count);
+			CurrencySet baseOnly = new CurrencySet();
+			baseOnly.SetBaseItem(Item("CHF", 0.9));
+			IOSets second = new IOSets();
+			second.AddSet(baseOnly);
+			second.AddSet((CurrencySet)withBase[0]);
+			second.SaveSets(file + "2");
+			Assert.Equal(new[] { "CHF::", "USD::JPY" }, new IOSets().LoadSets(file + "2").Cast<CurrencySet>().Select(s => s.getName()));
 			Assert.Equal("EUR/GBP", ((CurrencySet)sets[0]).getName());
 			Assert.False(((CurrencySet)sets[0]).HaveBase);
 			Assert.Equal(0.8, ((CurrencySet)sets[0])[1].Val);
@@ -107,6 +120,42 @@ namespace Tests
 			Assert.Equal(6, back.toAmount);
 			Assert.Equal(-1, Result(Pair(0, 0.25).CalculateSet(3, 2, true), 0).toAmount);
 			Assert.Equal(-1, Result(Pair(0.5, 0).CalculateSet(3, 2, false), 0).toAmount);
+			CurrencySet pair = Pair(0.5, 0.25);
+			pair.CalculateSet(3, 2, true);
+			ArrayList again = pair.CalculateSet(3, 2, false);
+			Assert.Single(again);
+			Assert.Equal(6, Result(again, 0).toAmount);
+			Assert.False(pair.HaveBase);
+			Assert.Null(pair.GetBase());
+			CurrencySet single = new CurrencySet();
+			single.AddItem(Item("EUR", 0.5));
+			Assert.Empty(single.CalculateSet(3, 2, true));
+			Assert.Empty(single.CalculateSet(3, 2, true, new indexedHash()));
+		}
+
+		[Fact]
+		public void ClearAndRemoveLastItemKeepTheCountAndAskNothing()
+		{
+			CurrencySet set = new CurrencySet();
+			set.SetBaseItem(Item("USD", 1));
+			set.AddItem(Item("EUR", 0.9));
+			set.AddItem(Item("GBP", 0.8));
+			using (Answers answers = new Answers())
+			{
+				set.RemoveLastItem();
+				Assert.Empty(answers.Texts);
+			}
+			Assert.Equal("USD::EUR", set.getName());
+			Assert.Equal(1, set.Count);
+			set.Clear();
+			Assert.Equal(0, set.Count);
+			set.SetBaseItem(Item("JPY", 150));
+			set.AddItem(Item("CHF", 0.9));
+			string file = Path.Combine(DataDir, "test.sets");
+			IOSets io = new IOSets();
+			io.AddSet(set);
+			io.SaveSets(file);
+			Assert.Equal("JPY::CHF", ((CurrencySet)Assert.Single(new IOSets().LoadSets(file))).getName());
 		}
 
 		private static CurrencySet Pair(double eur, double gbp)

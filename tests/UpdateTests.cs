@@ -1,6 +1,11 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using CalneTo;
 using Currency;
@@ -32,12 +37,48 @@ namespace Tests
 			Pump(20);
 		}
 
+		private static int Port { get { return new Uri(Environment.GetEnvironmentVariable("http_proxy")).Port; } }
+
+		/// <summary>
+		/// A server of the test's own on the proxy's port: it answers each request after a delay,
+		/// with the served rates and, when asked, their Content-Length.
+		/// </summary>
+		private static TcpListener Serve(bool length, int delay)
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, Port);
+			listener.Start();
+			Thread thread = new Thread(delegate()
+			{
+				try
+				{
+					while (true)
+						using (TcpClient client = listener.AcceptTcpClient())
+						{
+							StreamReader request = new StreamReader(client.GetStream());
+							while (request.ReadLine().Length > 0)
+							{
+							}
+							Thread.Sleep(delay);
+							string body = "USD1,EUR0.8,GBP0.7,JPY150,CHF0.9,CAD1.4,AUD1.6!";
+							byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n" + (length ? "Content-Length: " + body.Length + "\r\n" : "") + "\r\n" + body);
+							client.GetStream().Write(answer, 0, answer.Length);
+						}
+				}
+				catch (SocketException)
+				{
+				}
+			});
+			thread.IsBackground = true;
+			thread.Start();
+			return listener;
+		}
+
 		private Answers Update(int boxes)
 		{
 			Get<TextBox>(form, "textBox1").Text = "100";
 			Answers answers = new Answers(DialogResult.Yes);
 			Get<MenuItem>(form, "menuItem1").PerformClick();
-			WaitFor(() => answers.Texts.Count == boxes, 10000);
+			WaitFor(() => answers.Texts.Count == boxes, 15000);
 			answers.Dispose();
 			return answers;
 		}
@@ -48,7 +89,7 @@ namespace Tests
 			string served = Path.Combine(Folder, "served.txt");
 			File.WriteAllText(served, "USD1,EUR0.8,GBP0.7,JPY150,CHF0.9,CAD1.4,AUD1.6!");
 			string former = File.ReadAllText(rates);
-			RatesServer.RatesServer server = new RatesServer.RatesServer(new Uri(Environment.GetEnvironmentVariable("http_proxy")).Port, served);
+			RatesServer.RatesServer server = new RatesServer.RatesServer(Port, served);
 			server.Start();
 			Answers answers;
 			try
@@ -65,6 +106,25 @@ namespace Tests
 			Assert.Equal(former, File.ReadAllText(oldRates));
 			Row row = Get<SmartGrid>(form, "smartGrid1").Rows[0];
 			Assert.Equal(new[] { "100", "USD", " = ", "80.0000", "EUR", "+16.30434783", "+0.163" }, row.StringData);
+		}
+
+		[Fact]
+		public void AnAnswerWithoutItsLengthEndsInTheErrors()
+		{
+			string former = File.ReadAllText(rates);
+			TcpListener server = Serve(false, 0);
+			Answers answers;
+			try
+			{
+				form = Start();
+				answers = Update(4);
+			}
+			finally
+			{
+				server.Stop();
+			}
+			Assert.Equal(new[] { ": Error Code: #001", "Can't update now, please make sure you have internet connection and try again!" }, answers.Texts.Skip(2));
+			Assert.Equal(former, File.ReadAllText(rates));
 		}
 
 		[Fact]

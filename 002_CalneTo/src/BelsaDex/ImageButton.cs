@@ -95,7 +95,9 @@ namespace BelsaDex
 			{
 				try
 				{
+					Image old = this.Image;
 					this.Image = new Bitmap(Assembly.LoadFrom(asm).GetManifestResourceStream(namespc + "." + path));
+					if(old!=null) old.Dispose();
 				}
 				catch(Exception)
 				{

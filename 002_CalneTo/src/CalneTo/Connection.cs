@@ -36,8 +36,20 @@ namespace CalneTo
 			Stream receiveStream = HttpWResp.GetResponseStream();
 			Encoding encode = System.Text.Encoding.GetEncoding("utf-8");
 			StreamReader readStream = new StreamReader( receiveStream, encode );
-			int fsize = int.Parse(HttpWResp.GetResponseHeader("Content-length"));
-			Save(Config.localDataDir+@"\rates.new",readStream);
+			// -1 without a Content-Length header, which no file's length matches.
+			long fsize = HttpWResp.ContentLength;
+			bool replaced = false;
+			try
+			{
+				Save(Config.localDataDir+@"\rates.new",readStream);
+			}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message,"Connection Error");
+				HttpWResp.Close();
+				readStream.Close();
+				return false;
+			}
 
 			FileInfo newf = new FileInfo(Config.localDataDir+@"\rates.new");
 
@@ -56,6 +68,7 @@ namespace CalneTo
 						File.Copy(Config.localDataDir+@"\rates.new",Config.localDataDir+@"\rates.txt",true);
 					}
 					File.Delete(Config.localDataDir+@"\rates.new");
+					replaced = true;
 
 				}
 				catch(Exception ex)
@@ -71,7 +84,7 @@ namespace CalneTo
             HttpWResp.Close();
 			readStream.Close();
 
-			return true;
+			return replaced;
 		}
 
 	public void Save(string filename,StreamReader sr)

@@ -63,7 +63,7 @@ namespace CalneTo
 			{
 				System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				System.IO.BinaryReader r = new System.IO.BinaryReader(fs);
-				while(r.PeekChar()>0)
+				while(fs.Position<fs.Length)
 				{
 					CurrencySet tempSet = new CurrencySet();
 					int cnt = r.ReadInt32();
@@ -155,6 +155,7 @@ namespace CalneTo
 			baseItem = ci;
 			setName = "";
 			HaveBase = false;
+			lcount = 0;
 		}
 
 		public void AddItem(CurrencyItem item)
@@ -182,7 +183,6 @@ namespace CalneTo
 
 		public void RemoveLastItem()
 		{
-            MessageBox.Show(resArray.Count.ToString()+":"+lcount.ToString());
 			if(lcount==0)
 			{
 				Clear();
@@ -259,7 +259,10 @@ namespace CalneTo
 			ArrayList resultValues = new ArrayList();
 			if(baseItem==null)
 			{
-				baseItem = (CurrencyItem)resArray[0];
+				// Without a base the first item serves as one for this call only, and a pair
+				// needs two items.
+				if(resArray.Count<2) return resultValues;
+				CurrencyItem baseItem = (CurrencyItem)resArray[0];
 				if(direction)
 				{
 					Config.strResult tempRes;
@@ -360,7 +363,10 @@ namespace CalneTo
 			ArrayList resultValues = new ArrayList();
 			if(baseItem==null)
 			{
-				baseItem = (CurrencyItem)resArray[0];
+				// Without a base the first item serves as one for this call only, and a pair
+				// needs two items.
+				if(resArray.Count<2) return resultValues;
+				CurrencyItem baseItem = (CurrencyItem)resArray[0];
 				if(direction)
 				{
 					Config.strResult tempRes;

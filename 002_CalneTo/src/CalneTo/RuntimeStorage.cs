@@ -43,7 +43,7 @@ namespace CalneTo
 		
 		/// <summary>
 		/// Static, so it is shared by every instance. LoadFromASCII clears it at start and sets it
-		/// only when reading stops on the "EOF" exception.
+		/// when reading ends at the end mark or at the end of the file.
 		/// </summary>
 		public static bool LoadComplete = false;
 
@@ -101,9 +101,10 @@ namespace CalneTo
 		public void LoadHash (string filename, indexedHash hash)
 		{
 			hash.Clear();
+			FileStream fs = null;
 			try
 			{
-				FileStream fs = new FileStream(filename,FileMode.Open,FileAccess.Read);
+				fs = new FileStream(filename,FileMode.Open,FileAccess.Read);
 				
 				BinaryReader br = new BinaryReader(fs);
 				while(br.PeekChar()!=-1)
@@ -115,7 +116,10 @@ namespace CalneTo
 				br.Close();
 				fs.Close();
 			}
-			catch{}
+			catch
+			{
+				if(fs!=null) fs.Close();
+			}
 		}
 		
 		/// <summary>
@@ -170,6 +174,7 @@ namespace CalneTo
 						val = double.Parse(val2, nFormat);
 						hash.Add(key,val);
 					}
+					LoadComplete = true;
 				}
 				catch(Exception ex)
 				{

@@ -43,7 +43,9 @@ namespace CalneTo
 		{
 			if(i == index)
 			{
-			this.Add (value[0], value[1]);
+			this.Remove (ide.Key);
+			this[value[0]] = value[1];
+			return;
 			}
 			i++;
 		}
