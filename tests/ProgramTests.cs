@@ -269,18 +269,63 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ManualRatesKeepTheRateOnAnEmptySaveAndTakeTheDotInACommaCulture()
+		{
+			form = Start();
+			Menu("menuItemManualUpdate").PerformClick();
+			ManualRatesForm manual = Get<ManualRatesForm>(form, "RatesForm");
+			TextBox rate = Get<TextBox>(manual, "textBox2");
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Globalization.NumberFormatInfo device = CalneTo.Config.devNFI;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			CalneTo.Config.devNFI = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat;
+			try
+			{
+				Choose(Get<SmartGrid>(manual, "smartGrid1"), "EUR");
+				Assert.Equal("0.92", rate.Text);
+				for (int i = 0; i < 4; i++)
+					Click(manual, "bBack");
+				using (Answers answers = new Answers())
+				{
+					Click(manual, "SaveBtn");
+					Assert.Equal("Enter the rate first!", Assert.Single(answers.Texts));
+				}
+				Assert.Equal(0.92, Storage.manualdataHashTbl["EUR"]);
+				Click(manual, "b1");
+				Click(manual, "bDot");
+				Click(manual, "b5");
+				Assert.Equal("1.5", rate.Text);
+				using (new Answers())
+					Click(manual, "SaveBtn");
+				Assert.Equal(1.5, Storage.manualdataHashTbl["EUR"]);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+				CalneTo.Config.devNFI = device;
+			}
+		}
+
+		[Fact]
 		public void SetsUseTheChosenRateTable()
 		{
 			SaveSets(CalneTo.Config.localDataIOSETS, "USD:EUR");
 			indexedHash manual = new indexedHash();
 			manual.Add("USD", 1.0);
 			manual.Add("EUR", 2.0);
+			manual.Add("GBP", 4.0);
 			new RuntimeStorage().SaveHash(Path.Combine(DataDir, "manual.bin"), manual);
 			form = Start();
 			Amount.Text = "10";
 			Assert.Equal("9.2000", Grid.Rows[0].StringData[3]);
 			Menu("menuItem4").PerformClick();
 			Assert.False(Menu("menuItem3").Checked);
+			Assert.Equal("20.0000", Grid.Rows[0].StringData[3]);
+			Click(form, "EditBtn");
+			AddFrom("setForm", "GBP");
+			using (new Answers())
+				Click(Get<AddSetForm>(form, "setForm"), "SaveBtn");
+			Assert.Equal("USD::EUR/GBP", Combo.Text);
 			Assert.Equal("20.0000", Grid.Rows[0].StringData[3]);
 			Grid.DrawToBitmap(new System.Drawing.Bitmap(Grid.Width, Grid.Height), Grid.ClientRectangle);
 			Assert.Equal("NA", Grid.Cells[0, 5].Text);
@@ -395,6 +440,43 @@ namespace Tests
 			Assert.Contains("iFD Currency", File.ReadAllText(Path.Combine(Folder, "Help/About.htm")));
 			form.Close();
 			Assert.False(Directory.Exists(Path.Combine(Folder, "Help")));
+		}
+
+		[Fact]
+		public void AboutForALanguageWithoutPagesSaysSo()
+		{
+			File.Copy(Path.Combine(Folder, "GeomRes.dll"), Path.Combine(Folder, @"Languages/LangNoPages.dll"), true);
+			try
+			{
+				form = Start();
+				Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").PerformClick();
+				using (Answers answers = new Answers())
+				{
+					Menu("menuItem6").PerformClick();
+					Assert.Equal("There is no about box for language: NoPages", Assert.Single(answers.Texts));
+				}
+			}
+			finally
+			{
+				File.Delete(Path.Combine(Folder, @"Languages/LangNoPages.dll"));
+			}
+		}
+
+		[Fact]
+		public void RatesFormListsTheCurrenciesAndClosesWithBack()
+		{
+			form = Start();
+			RatesForm rates = new RatesForm(new SmartGrid(), new SmartGrid(), new ButtonEx(), new Label());
+			rates.Show();
+			Pump(50);
+			SmartGrid picker = Get<SmartGrid>(rates, "smartGrid1");
+			Assert.Equal(new[] { "AUD", "CAD", "CHF", "EUR", "GBP", "JPY", "USD" }, Codes(picker));
+			AssertEnglish(rates);
+			using (new Answers(DialogResult.Yes))
+				Choose(picker, "EUR");
+			Assert.Equal("1.087", Get<SmartGrid>(rates, "smartGrid2").Rows[5].StringData[3]);
+			Click(rates, "BackBtn");
+			Assert.True(rates.IsDisposed);
 		}
 
 		[Fact]

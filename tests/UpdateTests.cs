@@ -91,21 +91,43 @@ namespace Tests
 			string former = File.ReadAllText(rates);
 			RatesServer.RatesServer server = new RatesServer.RatesServer(Port, served);
 			server.Start();
+			try
+			{
+				form = Start();
+				Answers answers = Update(3);
+				Assert.Equal(new[] { "Do you have internet connection?", "Press ok and please wait", "Update successful" }, answers.Texts);
+				Assert.Equal(File.ReadAllText(served), File.ReadAllText(rates));
+				Assert.Equal(former, File.ReadAllText(oldRates));
+				Row row = Get<SmartGrid>(form, "smartGrid1").Rows[0];
+				Assert.Equal(new[] { "100", "USD", " = ", "80.0000", "EUR", "+16.30434783", "+0.163" }, row.StringData);
+				Get<MenuItem>(form, "menuItem4").PerformClick();
+				Assert.Equal("Update successful", Update(3).Texts[2]);
+				Assert.Equal("92.0000", Get<SmartGrid>(form, "smartGrid1").Rows[0].StringData[3]);
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
+
+		[Fact]
+		public void ASlowUpdateIsAwaitedAndRefreshesThePairs()
+		{
+			SaveSets(CalneTo.Config.localDataIOPAIRS, "USD:EUR");
+			TcpListener server = Serve(true, 6000);
 			Answers answers;
 			try
 			{
 				form = Start();
+				Click(form, "CrrPairBrn");
 				answers = Update(3);
 			}
 			finally
 			{
 				server.Stop();
 			}
-			Assert.Equal(new[] { "Do you have internet connection?", "Press ok and please wait", "Update successful" }, answers.Texts);
-			Assert.Equal(File.ReadAllText(served), File.ReadAllText(rates));
-			Assert.Equal(former, File.ReadAllText(oldRates));
-			Row row = Get<SmartGrid>(form, "smartGrid1").Rows[0];
-			Assert.Equal(new[] { "100", "USD", " = ", "80.0000", "EUR", "+16.30434783", "+0.163" }, row.StringData);
+			Assert.Equal("Update successful", answers.Texts[2]);
+			Assert.Equal("80.0000", Get<SmartGrid>(form, "smartGrid1").Rows[0].StringData[3]);
 		}
 
 		[Fact]

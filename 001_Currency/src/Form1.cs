@@ -80,7 +80,7 @@ namespace Currency
             // wait for splash to finish loading
             System.Threading.Thread.Sleep(500);
             // display splash for min amount of time
-            while (splash.GetUpMilliseconds() < kMinAmountOfSplashTime_ms)
+            while (splash == null || splash.GetUpMilliseconds() < kMinAmountOfSplashTime_ms)
                 System.Threading.Thread.Sleep(2);
             CloseSplash(); //close the splash
             Registry regWork = new Registry();
@@ -1389,8 +1389,7 @@ namespace Currency
              MessageBox.Show("Press ok and please wait");
              updateThread = new System.Threading.Thread(new ThreadStart(updateProc));
              updateThread.Start();
-             // timer1 fires once, 5000 ms later, and checks the flag then. The result is only seen
-             // at that point, whether or not the thread has finished.
+             // timer1 fires every 5000 ms and checks the flag once the thread has finished.
              timer1.Enabled = true;
             }
 		}
@@ -1538,7 +1537,7 @@ namespace Currency
 						{
 						 for(int i = 0; i<arraySets.Count;i++)
 						 {
-							((CurrencySet)arraySets[i]).UpdateValues(Storage.dataHashTbl);
+							((CurrencySet)arraySets[i]).UpdateValues(this.menuItem3.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
 							comboBox1.Items.Add(((CurrencySet)arraySets[i]).getName());
 						 }
 						 if(comboBox1.Items.Count>0)
@@ -1576,7 +1575,7 @@ namespace Currency
 						{
 						  for(int i = 0; i<arrayPairs.Count;i++)
 						  {
-							((CurrencySet)arrayPairs[i]).UpdateValues(Storage.dataHashTbl);
+							((CurrencySet)arrayPairs[i]).UpdateValues(this.menuItem3.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
 							comboBox1.Items.Add(((CurrencySet)arrayPairs[i]).getName());
 						  }
 						  if(comboBox1.Items.Count>0)
@@ -1752,7 +1751,7 @@ namespace Currency
             System.Collections.ArrayList mS;
             mS = ResourseReader.GetHTM(CalneTo.Config.language, "Help");
             System.IO.Stream[] strms = new System.IO.Stream[mS.Count];
-            if(strms!=null)
+            if(strms.Length!=0)
             {
             if(!Directory.Exists(CalneTo.Config.localPath+"\\Help"))
             {
@@ -1809,7 +1808,7 @@ namespace Currency
              System.Collections.ArrayList mS;
              mS = ResourseReader.GetHTM(CalneTo.Config.language, "About");
              System.IO.Stream[] strms = new System.IO.Stream[mS.Count];
-             if(strms!=null)
+             if(strms.Length!=0)
              {
              if(!Directory.Exists(CalneTo.Config.localPath+"\\Help"))
              {
@@ -1941,24 +1940,28 @@ namespace Currency
         }
 
         /// <summary>
-        /// One-shot: it disables itself first so the check runs once per update request. On success
-        /// both rate files are reloaded before the sets are refreshed and recalculated, because the
-        /// change columns depend on both tables.
+        /// It waits for updateThread to finish, then disables itself so the check runs once per
+        /// update request. On success both rate files are reloaded before the sets and pairs are
+        /// refreshed from the chosen table and recalculated, because the change columns depend on
+        /// both tables.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
+            if (!updateThread.Join(0))
+                return;
             timer1.Enabled = false;
             if (updated)
             {
                 rt.Reload(CalneTo.Config.localDataDir + "\\rates.txt", Storage.dataHashTbl);
                 rt.Reload(CalneTo.Config.localDataDir + "\\rates_old.txt", Storage.olddataHashTbl);
                 this.smartGrid1.Rows.Clear();
-                if (this.arraySets != null)
+                if (this.menuItem3.Checked)
                 {
-                    for (int i = 0; i < this.arraySets.Count; i++)
-                    {
-                        ((CurrencySet)this.arraySets[i]).UpdateValues(Storage.dataHashTbl);
-                    }
+                    this.UpdateArrays(Storage.dataHashTbl);
+                }
+                else
+                {
+                    this.UpdateArrays(Storage.manualdataHashTbl);
                 }
                 if (this.textBox1.Text.Length > 0)
                 {

@@ -454,8 +454,9 @@ namespace Currency
                 {
                     textBox1.Text = "USD/" + smartGrid1.Rows[smartGrid1.ActiveRowIndex].StringData[1];
                     // The cast requires the table to hold a double under the currency code; a
-                    // missing code gives null and the cast throws.
-                    textBox2.Text = ((double)CalneTo.Storage.manualdataHashTbl[smartGrid1.Rows[smartGrid1.ActiveRowIndex].StringData[1]]).ToString();
+                    // missing code gives null and the cast throws. It is written with '.', as Save
+                    // parses it.
+                    textBox2.Text = ((double)CalneTo.Storage.manualdataHashTbl[smartGrid1.Rows[smartGrid1.ActiveRowIndex].StringData[1]]).ToString(CultureInfo.InvariantCulture);
                     SaveBtn.Enabled = true;
                 }
                 else
@@ -478,14 +479,19 @@ namespace Currency
         {
             if (this.smartGrid1.ActiveRowIndex != -1)
             {
+                // The rate is parsed with en-US rules, so '.' is the decimal separator whatever
+                // the device culture. Empty text is no rate, and the table keeps its entry.
+                CultureInfo elGR = new CultureInfo("en-US");
+                System.Globalization.NumberFormatInfo nfi = elGR.NumberFormat;
+                double val;
+                if (!double.TryParse(textBox2.Text, NumberStyles.Float, nfi, out val))
+                {
+                    MessageBox.Show("Enter the rate first!");
+                    return;
+                }
                 // The old entry is removed first because Hashtable.Add throws when the key is
                 // already present.
                 CalneTo.Storage.manualdataHashTbl.Remove(smartGrid1.Rows[smartGrid1.ActiveRowIndex].StringData[1]);
-                // The rate is parsed with en-US rules, so '.' is the decimal separator whatever
-                // the device culture. Empty text makes Parse throw a FormatException.
-                CultureInfo elGR = new CultureInfo("en-US");
-                System.Globalization.NumberFormatInfo nfi = elGR.NumberFormat;
-                double val = double.Parse(textBox2.Text, nfi);
                 CalneTo.Storage.manualdataHashTbl.Add(smartGrid1.Rows[smartGrid1.ActiveRowIndex].StringData[1], val);
                 CalneTo.RuntimeStorage _rs = new CalneTo.RuntimeStorage();
                 // manual.bin is rewritten on every save, so the stored file always matches the
@@ -522,9 +528,9 @@ namespace Currency
             {
                 if (keyVal == ".")
                 {
-                    // The dot key inserts the device decimal separator, and the TextChanged filter
-                    // then decides which characters stay.
-                    this.textBox2.Text += CalneTo.Config.devNFI.NumberDecimalSeparator;
+                    // The dot key inserts '.', the separator that the TextChanged filter keeps and
+                    // Save parses.
+                    this.textBox2.Text += ".";
                 }
                 else
                 {

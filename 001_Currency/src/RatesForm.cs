@@ -29,6 +29,7 @@ namespace Currency
 			this.ChangeBtn = chbtn;
 			this.ChangeBtn.Click+=new EventHandler(ChangeBtn_Click);
 			this.label1 = lb;
+			InitializeComponent();
 		}
 
 		protected override void Dispose( bool disposing )
