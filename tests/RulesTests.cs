@@ -113,7 +113,7 @@ namespace Tests
 			Assert.Equal(20, Result(from, 0).toAmount);
 			Assert.Equal(-1, Result(from, 1).toAmount);
 
-			// Without a base the first item serves as one, from the first call on.
+			// Without a base the first item serves as one, in each call alone.
 			Assert.Equal(1.5, Result(Pair(0.5, 0.25).CalculateSet(3, 2, true), 0).toAmount);
 			Config.strResult back = Result(Pair(0.5, 0.25).CalculateSet(3, 2, false), 0);
 			Assert.Equal("EUR", back.toName);
