@@ -1,11 +1,11 @@
 namespace CalneTo
 {
-	using i_code = Config.direction;
+	using Direction = Config.direction;
 	public class CurrencyItem
 	{
 		private string name;
 		private double val;
-		public i_code EDir = i_code.NA;
+		public Direction EDir = Direction.NA;
 		public string Name
 		{
 			get{return name;}

@@ -5,7 +5,7 @@ using System.Security;
 
 namespace CalneTo
 {
-	using i_code = Config.direction;
+	using Direction = Config.direction;
 	public class IOSets
 	{
 		private ArrayList myArray = new ArrayList();
@@ -222,15 +222,15 @@ namespace CalneTo
 			{
 				if(baseItem.Val>(double)myStorage[baseItem.Name])
 				{
-					baseItem.EDir=i_code.DN;
+					baseItem.EDir=Direction.DN;
 				}
 				if(baseItem.Val<(double)myStorage[baseItem.Name])
 				{
-					baseItem.EDir=i_code.UP;
+					baseItem.EDir=Direction.UP;
 				}
 				if(baseItem.Val==(double)myStorage[baseItem.Name])
 				{
-					baseItem.EDir=i_code.NA;
+					baseItem.EDir=Direction.NA;
 				}
 				baseItem.Val = (double)myStorage[baseItem.Name];
 			}
@@ -238,15 +238,15 @@ namespace CalneTo
 				{
 					if(((CurrencyItem)resArray[i]).Val>(double)myStorage[((CurrencyItem)resArray[i]).Name])
 					{
-						((CurrencyItem)resArray[i]).EDir=i_code.DN;
+						((CurrencyItem)resArray[i]).EDir=Direction.DN;
 					}
 					if(((CurrencyItem)resArray[i]).Val<(double)myStorage[((CurrencyItem)resArray[i]).Name])
 					{
-						((CurrencyItem)resArray[i]).EDir=i_code.UP;
+						((CurrencyItem)resArray[i]).EDir=Direction.UP;
 					}
 					if(((CurrencyItem)resArray[i]).Val==(double)myStorage[((CurrencyItem)resArray[i]).Name])
 					{
-						((CurrencyItem)resArray[i]).EDir=i_code.NA;
+						((CurrencyItem)resArray[i]).EDir=Direction.NA;
 					}
 					((CurrencyItem)resArray[i]).Val = (double)myStorage[((CurrencyItem)resArray[i]).Name];
 

@@ -89,8 +89,8 @@ namespace CalneTo
 			
 			try
 			{
-				Assembly ASS = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
-				Stream str = ASS.GetManifestResourceStream("Resources.Images."+id+ext);
+				Assembly resources = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
+				Stream str = resources.GetManifestResourceStream("Resources.Images."+id+ext);
 				Bitmap b = new Bitmap(str);
 				return b;
 			}
@@ -105,8 +105,8 @@ namespace CalneTo
 		{
 			try
 			{
-				Assembly ASS = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
-				Stream str = ASS.GetManifestResourceStream("Resources.Images."+id+".png");
+				Assembly resources = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
+				Stream str = resources.GetManifestResourceStream("Resources.Images."+id+".png");
 				Bitmap b = new Bitmap(str);
 				return b;
 			}

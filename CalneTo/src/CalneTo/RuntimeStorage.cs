@@ -49,18 +49,18 @@ namespace CalneTo
 
 		#region Events
 		// Events
-		private EventHandler f;
+		private EventHandler finished;
 		public event EventHandler Finished 
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add 
 			{
-				f += value;
+				finished += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove
 			{
-				f -= value;
+				finished -= value;
 			}
 		}
 #endregion
@@ -142,9 +142,9 @@ namespace CalneTo
 			{
 				myBR br = new myBR(fs);
 				try{
-					bool NotEOF = false;
+					bool endMark = false;
 					LoadComplete = false;
-					while(!NotEOF)
+					while(!endMark)
 					{
 						string key = "";
 						double val = 0;
@@ -159,7 +159,7 @@ namespace CalneTo
 							CH = br.ReadChar();
 							if (CH == '!')
 							{
-								NotEOF = true;
+								endMark = true;
 								break;
 							}
 							if (CH == ',')
@@ -244,7 +244,7 @@ namespace CalneTo
 		public RuntimeStorage()
 		{
 			// Subscribes its own handler, so raising Finished sets LoadComplete.
-			f+=new EventHandler(RuntimeStorage_Finished);
+			finished+=new EventHandler(RuntimeStorage_Finished);
 		}
 	}
 }
