@@ -53,9 +53,9 @@ namespace Tests
 			Assert.Equal("Euro", Storage.namesHashTbl["EUR"]);
 			Assert.Equal("TRIAL", Key().GetValue("KEY"));
 			Assert.Equal(DateTime.Today, new Currency.Registry().GetInstallDate());
-			Assert.True(Menu("menuItem1").Enabled);
-			Assert.True(Menu("menuItem3").Checked);
-			MenuItem language = Assert.Single(Menu("menuItemFile").MenuItems.Cast<MenuItem>());
+			Assert.True(Menu("menuItemOnlineUpdate").Enabled);
+			Assert.True(Menu("menuItemOnlineRates").Checked);
+			MenuItem language = Assert.Single(Menu("menuItemLanguage").MenuItems.Cast<MenuItem>());
 			Assert.Equal("English", language.Text);
 			Assert.True(language.Checked);
 			AssertEnglish(form);
@@ -64,7 +64,7 @@ namespace Tests
 			foreach (MenuItem menu in form.Menu.MenuItems)
 				foreach (MenuItem item in menu.MenuItems)
 					Assert.DoesNotContain("{Lang", item.Text + menu.Text);
-			Menu("menuItem4").PerformClick();
+			Menu("menuItemManualRates").PerformClick();
 			Assert.True(form.Visible);
 			Assert.Equal(7, Storage.manualdataHashTbl.Count);
 		}
@@ -91,7 +91,7 @@ namespace Tests
 		{
 			SaveSets(CalneTo.Config.localDataIOPAIRS, "EUR:GBP");
 			form = Start();
-			Click(form, "CrrPairBrn");
+			Click(form, "CrrPairBtn");
 			Assert.Equal("EUR::GBP", Combo.Text);
 			Assert.Equal("Add Pair", Get<ButtonEx>(form, "AddBtn").Text);
 			Amount.Text = "10";
@@ -153,7 +153,7 @@ namespace Tests
 			Assert.Equal(new object[] { "EUR::USD" }, Combo.Items.Cast<object>().ToArray());
 			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOSETS));
 
-			Click(form, "CrrPairBrn");
+			Click(form, "CrrPairBtn");
 			Click(form, "AddBtn");
 			add = AddFrom("pairForm", "CHF", "JPY");
 			Assert.False(Get<ButtonEx>(add, "AddItemBtn").Enabled);
@@ -195,7 +195,7 @@ namespace Tests
 			}
 			Assert.Equal(new object[] { "USD::EUR" }, Combo.Items.Cast<object>().ToArray());
 			Assert.Single(new IOSets().LoadSets(CalneTo.Config.localDataIOSETS));
-			Click(form, "CrrPairBrn");
+			Click(form, "CrrPairBtn");
 			Amount.Text = "100";
 			using (new Answers(DialogResult.No))
 				Click(form, "RemoveBtn");
@@ -243,7 +243,7 @@ namespace Tests
 		{
 			form = Start();
 			Menu("menuItemManualUpdate").PerformClick();
-			ManualRatesForm manual = Get<ManualRatesForm>(form, "RatesForm");
+			ManualRatesForm manual = Get<ManualRatesForm>(form, "manualRatesForm");
 			SmartGrid grid = Get<SmartGrid>(manual, "smartGrid1");
 			Assert.Equal(7, grid.Rows.Count);
 			AssertEnglish(manual);
@@ -273,7 +273,7 @@ namespace Tests
 		{
 			form = Start();
 			Menu("menuItemManualUpdate").PerformClick();
-			ManualRatesForm manual = Get<ManualRatesForm>(form, "RatesForm");
+			ManualRatesForm manual = Get<ManualRatesForm>(form, "manualRatesForm");
 			TextBox rate = Get<TextBox>(manual, "textBox2");
 			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
 			System.Globalization.NumberFormatInfo device = CalneTo.Config.devNFI;
@@ -318,8 +318,8 @@ namespace Tests
 			form = Start();
 			Amount.Text = "10";
 			Assert.Equal("9.2000", Grid.Rows[0].StringData[3]);
-			Menu("menuItem4").PerformClick();
-			Assert.False(Menu("menuItem3").Checked);
+			Menu("menuItemManualRates").PerformClick();
+			Assert.False(Menu("menuItemOnlineRates").Checked);
 			Assert.Equal("20.0000", Grid.Rows[0].StringData[3]);
 			Click(form, "EditBtn");
 			AddFrom("setForm", "GBP");
@@ -332,7 +332,7 @@ namespace Tests
 			Grid.ScrollHPos = 3;
 			Grid.DrawToBitmap(new System.Drawing.Bitmap(Grid.Width, Grid.Height), Grid.ClientRectangle);
 			Assert.Equal("NA", Grid.Cells[0, 6].Text);
-			Menu("menuItem3").PerformClick();
+			Menu("menuItemOnlineRates").PerformClick();
 			Assert.Equal("9.2000", Grid.Rows[0].StringData[3]);
 		}
 
@@ -343,7 +343,7 @@ namespace Tests
 			try
 			{
 				form = Start();
-				MenuItem copy = Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English");
+				MenuItem copy = Menu("menuItemLanguage").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English");
 				copy.PerformClick();
 				string copied = ResourseReader.GetExternalValue("23", "System", "Copy");
 				Assert.NotEqual("Currency Sets", copied);
@@ -353,7 +353,7 @@ namespace Tests
 				form = Start();
 				Assert.Equal("Copy", CalneTo.Config.language);
 				Assert.Equal(copied, Get<ButtonEx>(form, "CrrSetBtn").Text);
-				Assert.True(Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").Checked);
+				Assert.True(Menu("menuItemLanguage").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").Checked);
 				Assert.Equal(DateTime.Today, new Currency.Registry().GetInstallDate());
 			}
 			finally
@@ -415,7 +415,7 @@ namespace Tests
 				form = Start();
 				Assert.Equal("Your trial period ends soon. Please register.", Assert.Single(answers.Texts));
 			}
-			Assert.True(Get<MenuItem>(form, "menuItem1").Enabled);
+			Assert.True(Get<MenuItem>(form, "menuItemOnlineUpdate").Enabled);
 		}
 
 		[Fact]
@@ -427,8 +427,8 @@ namespace Tests
 			Console.SetOut(output);
 			try
 			{
-				Menu("menuItem7").PerformClick();
-				Menu("menuItem6").PerformClick();
+				Menu("menuItemShowHelp").PerformClick();
+				Menu("menuItemAbout").PerformClick();
 			}
 			finally
 			{
@@ -449,10 +449,10 @@ namespace Tests
 			try
 			{
 				form = Start();
-				Menu("menuItemFile").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").PerformClick();
+				Menu("menuItemLanguage").MenuItems.Cast<MenuItem>().Single(m => m.Text != "English").PerformClick();
 				using (Answers answers = new Answers())
 				{
-					Menu("menuItem6").PerformClick();
+					Menu("menuItemAbout").PerformClick();
 					Assert.Equal("There is no about box for language: NoPages", Assert.Single(answers.Texts));
 				}
 			}

@@ -77,7 +77,7 @@ namespace Tests
 		{
 			Get<TextBox>(form, "textBox1").Text = "100";
 			Answers answers = new Answers(DialogResult.Yes);
-			Get<MenuItem>(form, "menuItem1").PerformClick();
+			Get<MenuItem>(form, "menuItemOnlineUpdate").PerformClick();
 			WaitFor(() => answers.Texts.Count == boxes, 15000);
 			answers.Dispose();
 			return answers;
@@ -100,7 +100,7 @@ namespace Tests
 				Assert.Equal(former, File.ReadAllText(oldRates));
 				Row row = Get<SmartGrid>(form, "smartGrid1").Rows[0];
 				Assert.Equal(new[] { "100", "USD", " = ", "80.0000", "EUR", "+16.30434783", "+0.163" }, row.StringData);
-				Get<MenuItem>(form, "menuItem4").PerformClick();
+				Get<MenuItem>(form, "menuItemManualRates").PerformClick();
 				Assert.Equal("Update successful", Update(3).Texts[2]);
 				Assert.Equal("92.0000", Get<SmartGrid>(form, "smartGrid1").Rows[0].StringData[3]);
 			}
@@ -119,7 +119,7 @@ namespace Tests
 			try
 			{
 				form = Start();
-				Click(form, "CrrPairBrn");
+				Click(form, "CrrPairBtn");
 				answers = Update(3);
 			}
 			finally

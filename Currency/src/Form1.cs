@@ -102,10 +102,10 @@ namespace Currency
             }
             // The language is read again after RegProgram, which may have changed the registry.
             CalneTo.Config.language = regWork.GetLanguage();
-            menuItem1.Enabled=Registry.REGISTERED;
-            menuItem3.Checked=Registry.REGISTERED;
-            menuItem3.Enabled=Registry.REGISTERED;
-            menuItem4.Checked=!Registry.REGISTERED;
+            menuItemOnlineUpdate.Enabled=Registry.REGISTERED;
+            menuItemOnlineRates.Checked=Registry.REGISTERED;
+            menuItemOnlineRates.Enabled=Registry.REGISTERED;
+            menuItemManualRates.Checked=!Registry.REGISTERED;
             LoadLanguages(); 
             comboBox1.Visible = true;
             this.Visible = true;
@@ -136,7 +136,7 @@ namespace Currency
                  newItem.Checked = true ;
                 }
                 newItem.Click += new System.EventHandler(this.newItem_Click);
-                menuItemFile.MenuItems.Add(newItem);
+                menuItemLanguage.MenuItems.Add(newItem);
                }
                catch(Exception)
                {
@@ -160,8 +160,8 @@ namespace Currency
             int dWidth = this.ClientSize.Width / 3;
             CrrSetBtn.Size = new System.Drawing.Size(dWidth,20);
             CrrSetBtn.Location = new System.Drawing.Point(0,0);
-            CrrPairBrn.Size = new System.Drawing.Size(dWidth,20);
-            CrrPairBrn.Location = new System.Drawing.Point(dWidth,0);
+            CrrPairBtn.Size = new System.Drawing.Size(dWidth,20);
+            CrrPairBtn.Location = new System.Drawing.Point(dWidth,0);
             RatesBtn.Size = new System.Drawing.Size(dWidth,20);
             RatesBtn.Location = new System.Drawing.Point(dWidth*2,0);
 
@@ -222,20 +222,20 @@ namespace Currency
         public void SetSystemNames()
         {
             CrrSetBtn.Text = ResourseReader.GetExternalValue("23","System",CalneTo.Config.language);
-            CrrPairBrn.Text = ResourseReader.GetExternalValue("24","System",CalneTo.Config.language);
+            CrrPairBtn.Text = ResourseReader.GetExternalValue("24","System",CalneTo.Config.language);
             RatesBtn.Text = ResourseReader.GetExternalValue("10","System",CalneTo.Config.language);
             lSelect.Text = ResourseReader.GetExternalValue("22","System",CalneTo.Config.language);
             lEnter.Text = ResourseReader.GetExternalValue("21","System",CalneTo.Config.language);
-            menuItemFile.Text = ResourseReader.GetExternalValue("9","System",CalneTo.Config.language);
+            menuItemLanguage.Text = ResourseReader.GetExternalValue("9","System",CalneTo.Config.language);
             menuItemUpdate.Text = ResourseReader.GetExternalValue("59","System",CalneTo.Config.language);
-            menuItem1.Text = ResourseReader.GetExternalValue("12","System",CalneTo.Config.language);
+            menuItemOnlineUpdate.Text = ResourseReader.GetExternalValue("12","System",CalneTo.Config.language);
             menuItemManualUpdate.Text = ResourseReader.GetExternalValue("13","System",CalneTo.Config.language);
-            menuItem3.Text = ResourseReader.GetExternalValue("14","System",CalneTo.Config.language);
-            menuItem4.Text = ResourseReader.GetExternalValue("15","System",CalneTo.Config.language);
+            menuItemOnlineRates.Text = ResourseReader.GetExternalValue("14","System",CalneTo.Config.language);
+            menuItemManualRates.Text = ResourseReader.GetExternalValue("15","System",CalneTo.Config.language);
             menuItemHelp.Text = ResourseReader.GetExternalValue("11","System",CalneTo.Config.language);
             menuItemRegister.Text = ResourseReader.GetExternalValue("2","System",CalneTo.Config.language);
-            menuItem6.Text = ResourseReader.GetExternalValue("16","System",CalneTo.Config.language);
-            menuItem7.Text = ResourseReader.GetExternalValue("11","System",CalneTo.Config.language);
+            menuItemAbout.Text = ResourseReader.GetExternalValue("16","System",CalneTo.Config.language);
+            menuItemShowHelp.Text = ResourseReader.GetExternalValue("11","System",CalneTo.Config.language);
             if(myEnum == typeEnum.SET)
             {
                 AddBtn.Text = ResourseReader.GetExternalValue("3","System",CalneTo.Config.language);
@@ -257,7 +257,7 @@ namespace Currency
         public RuntimeStorage rt;
         private AddSetForm setForm;
         private AddSetForm pairForm;
-        private ManualRatesForm RatesForm;
+        private ManualRatesForm manualRatesForm;
         Thread updateThread;
         Hashtable langNames = new Hashtable();
         private System.Windows.Forms.Panel pKBD;
@@ -266,9 +266,9 @@ namespace Currency
         private System.Windows.Forms.Timer timer2;
         private System.Windows.Forms.Panel panel3;
         private typeEnum myEnum;
-        private System.Windows.Forms.MenuItem menuItem1;
+        private System.Windows.Forms.MenuItem menuItemOnlineUpdate;
         private System.Windows.Forms.MainMenu mainMenu1;
-        private System.Windows.Forms.MenuItem menuItemFile;
+        private System.Windows.Forms.MenuItem menuItemLanguage;
         private System.Windows.Forms.MenuItem menuItemUpdate;
         private System.Windows.Forms.MenuItem menuItemHelp;
         private System.Windows.Forms.TextBox textBox1;
@@ -277,9 +277,9 @@ namespace Currency
         private System.Windows.Forms.Label lSelect;
         private System.Windows.Forms.Label lEnter;
         private System.Windows.Forms.MenuItem menuItemManualUpdate;
-        private System.Windows.Forms.MenuItem menuItem2;
-        private System.Windows.Forms.MenuItem menuItem3;
-        private System.Windows.Forms.MenuItem menuItem4;
+        private System.Windows.Forms.MenuItem menuItemUpdateSeparator;
+        private System.Windows.Forms.MenuItem menuItemOnlineRates;
+        private System.Windows.Forms.MenuItem menuItemManualRates;
         private OpenNETCF.Windows.Forms.ButtonEx ChangeBtn;
         private OpenNETCF.Windows.Forms.ButtonEx b0;
         private OpenNETCF.Windows.Forms.ButtonEx b1;
@@ -294,11 +294,11 @@ namespace Currency
         private OpenNETCF.Windows.Forms.ButtonEx bDel;
         private OpenNETCF.Windows.Forms.ButtonEx bDot;
         private System.Windows.Forms.MenuItem menuItemRegister;
-        private System.Windows.Forms.MenuItem menuItem5;
-        private System.Windows.Forms.MenuItem menuItem6;
-        private System.Windows.Forms.MenuItem menuItem7;
+        private System.Windows.Forms.MenuItem menuItemHelpSeparator;
+        private System.Windows.Forms.MenuItem menuItemAbout;
+        private System.Windows.Forms.MenuItem menuItemShowHelp;
         private OpenNETCF.Windows.Forms.ButtonEx CrrSetBtn;
-	    private OpenNETCF.Windows.Forms.ButtonEx CrrPairBrn;
+	    private OpenNETCF.Windows.Forms.ButtonEx CrrPairBtn;
 		private OpenNETCF.Windows.Forms.ButtonEx AddBtn;
 		private OpenNETCF.Windows.Forms.ButtonEx EditBtn;
 		private OpenNETCF.Windows.Forms.ButtonEx RemoveBtn;
@@ -340,14 +340,14 @@ namespace Currency
 			{
 				case typeEnum.SET :
 					c.SetSelectButton(CrrSetBtn);
-					c.SetNormalButton(CrrPairBrn);
+					c.SetNormalButton(CrrPairBtn);
 					break;
 				case typeEnum.PAIR :
-					c.SetSelectButton(CrrPairBrn);
+					c.SetSelectButton(CrrPairBtn);
 					c.SetNormalButton(CrrSetBtn);
 					break;
 			}
-			c.SetNormalButton(CrrPairBrn);
+			c.SetNormalButton(CrrPairBtn);
 			c.SetNormalButton(RatesBtn);
 			c.SetNormalButton(AddBtn);
 			c.SetNormalButton(EditBtn);
@@ -408,20 +408,20 @@ namespace Currency
 			Renvaren.Controls.SmartGrid.Style style8 = new Renvaren.Controls.SmartGrid.Style();
 			this.imageList1 = new System.Windows.Forms.ImageList();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
-			this.menuItemFile = new System.Windows.Forms.MenuItem();
+			this.menuItemLanguage = new System.Windows.Forms.MenuItem();
 			this.menuItemUpdate = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.menuItemOnlineUpdate = new System.Windows.Forms.MenuItem();
 			this.menuItemManualUpdate = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.menuItemUpdateSeparator = new System.Windows.Forms.MenuItem();
+			this.menuItemOnlineRates = new System.Windows.Forms.MenuItem();
+			this.menuItemManualRates = new System.Windows.Forms.MenuItem();
 			this.menuItemHelp = new System.Windows.Forms.MenuItem();
 			this.menuItemRegister = new System.Windows.Forms.MenuItem();
-			this.menuItem5 = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
-			this.menuItem7 = new System.Windows.Forms.MenuItem();
+			this.menuItemHelpSeparator = new System.Windows.Forms.MenuItem();
+			this.menuItemAbout = new System.Windows.Forms.MenuItem();
+			this.menuItemShowHelp = new System.Windows.Forms.MenuItem();
 			this.CrrSetBtn = new OpenNETCF.Windows.Forms.ButtonEx();
-			this.CrrPairBrn = new OpenNETCF.Windows.Forms.ButtonEx();
+			this.CrrPairBtn = new OpenNETCF.Windows.Forms.ButtonEx();
 			this.textBox1 = new System.Windows.Forms.TextBox();
 			this.lEnter = new System.Windows.Forms.Label();
 			this.AddBtn = new OpenNETCF.Windows.Forms.ButtonEx();
@@ -459,54 +459,54 @@ namespace Currency
 			// 
 			// mainMenu1
 			// 
-			this.mainMenu1.MenuItems.Add(this.menuItemFile);
+			this.mainMenu1.MenuItems.Add(this.menuItemLanguage);
 			this.mainMenu1.MenuItems.Add(this.menuItemUpdate);
 			this.mainMenu1.MenuItems.Add(this.menuItemHelp);
 			// 
-			// menuItemFile
+			// menuItemLanguage
 			// 
-			this.menuItemFile.Text = "Language";
+			this.menuItemLanguage.Text = "Language";
 			// 
 			// menuItemUpdate
 			// 
-			this.menuItemUpdate.MenuItems.Add(this.menuItem1);
+			this.menuItemUpdate.MenuItems.Add(this.menuItemOnlineUpdate);
 			this.menuItemUpdate.MenuItems.Add(this.menuItemManualUpdate);
-			this.menuItemUpdate.MenuItems.Add(this.menuItem2);
-			this.menuItemUpdate.MenuItems.Add(this.menuItem3);
-			this.menuItemUpdate.MenuItems.Add(this.menuItem4);
+			this.menuItemUpdate.MenuItems.Add(this.menuItemUpdateSeparator);
+			this.menuItemUpdate.MenuItems.Add(this.menuItemOnlineRates);
+			this.menuItemUpdate.MenuItems.Add(this.menuItemManualRates);
 			this.menuItemUpdate.Text = "Update";
 			// 
-			// menuItem1
+			// menuItemOnlineUpdate
 			// 
-			this.menuItem1.Text = "Online Update";
-			this.menuItem1.Click += new System.EventHandler(this.menuItemUpdate_Click);
+			this.menuItemOnlineUpdate.Text = "Online Update";
+			this.menuItemOnlineUpdate.Click += new System.EventHandler(this.menuItemOnlineUpdate_Click);
 			// 
 			// menuItemManualUpdate
 			// 
 			this.menuItemManualUpdate.Text = "Manual Update";
 			this.menuItemManualUpdate.Click += new System.EventHandler(this.menuItemManualUpdate_Click);
 			// 
-			// menuItem2
+			// menuItemUpdateSeparator
 			// 
-			this.menuItem2.Text = "-";
+			this.menuItemUpdateSeparator.Text = "-";
 			// 
-			// menuItem3
+			// menuItemOnlineRates
 			// 
-			this.menuItem3.Checked = true;
-			this.menuItem3.Text = "Use Online Rates";
-			this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItemOnlineRates.Checked = true;
+			this.menuItemOnlineRates.Text = "Use Online Rates";
+			this.menuItemOnlineRates.Click += new System.EventHandler(this.menuItemOnlineRates_Click);
 			// 
-			// menuItem4
+			// menuItemManualRates
 			// 
-			this.menuItem4.Text = "Use Manual Rates";
-			this.menuItem4.Click += new System.EventHandler(this.menuItem4_Click);
+			this.menuItemManualRates.Text = "Use Manual Rates";
+			this.menuItemManualRates.Click += new System.EventHandler(this.menuItemManualRates_Click);
 			// 
 			// menuItemHelp
 			// 
 			this.menuItemHelp.MenuItems.Add(this.menuItemRegister);
-			this.menuItemHelp.MenuItems.Add(this.menuItem5);
-			this.menuItemHelp.MenuItems.Add(this.menuItem6);
-			this.menuItemHelp.MenuItems.Add(this.menuItem7);
+			this.menuItemHelp.MenuItems.Add(this.menuItemHelpSeparator);
+			this.menuItemHelp.MenuItems.Add(this.menuItemAbout);
+			this.menuItemHelp.MenuItems.Add(this.menuItemShowHelp);
 			this.menuItemHelp.Text = "Help";
 			// 
 			// menuItemRegister
@@ -514,19 +514,19 @@ namespace Currency
 			this.menuItemRegister.Text = "Register";
 			this.menuItemRegister.Click += new System.EventHandler(this.menuItemRegister_Click);
 			// 
-			// menuItem5
+			// menuItemHelpSeparator
 			// 
-			this.menuItem5.Text = "-";
+			this.menuItemHelpSeparator.Text = "-";
 			// 
-			// menuItem6
+			// menuItemAbout
 			// 
-			this.menuItem6.Text = "About";
-			this.menuItem6.Click += new System.EventHandler(this.menuItem6_Click);
+			this.menuItemAbout.Text = "About";
+			this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
 			// 
-			// menuItem7
+			// menuItemShowHelp
 			// 
-			this.menuItem7.Text = "Help";
-			this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+			this.menuItemShowHelp.Text = "Help";
+			this.menuItemShowHelp.Click += new System.EventHandler(this.menuItemShowHelp_Click);
 			// 
 			// CrrSetBtn
 			// 
@@ -541,19 +541,19 @@ namespace Currency
 			this.CrrSetBtn.TextAlign = OpenNETCF.Drawing.ContentAlignment.MiddleCenter;
 			this.CrrSetBtn.Click += new System.EventHandler(this.CrrSetBtn_Click);
 			// 
-			// CrrPairBrn
+			// CrrPairBtn
 			// 
-			this.CrrPairBrn.ActiveBackColor = System.Drawing.Color.Black;
-			this.CrrPairBrn.ActiveBorderColor = System.Drawing.Color.Red;
-			this.CrrPairBrn.ActiveForeColor = System.Drawing.Color.White;
-			this.CrrPairBrn.BackColor = System.Drawing.Color.DarkOrange;
-			this.CrrPairBrn.DisabledBackColor = System.Drawing.Color.Black;
-			this.CrrPairBrn.ForeColor = System.Drawing.SystemColors.HighlightText;
-			this.CrrPairBrn.Location = new System.Drawing.Point(80, 0);
-			this.CrrPairBrn.Size = new System.Drawing.Size(80, 20);
-			this.CrrPairBrn.Text = "Currency Pairs";
-			this.CrrPairBrn.TextAlign = OpenNETCF.Drawing.ContentAlignment.MiddleCenter;
-			this.CrrPairBrn.Click += new System.EventHandler(this.CrrPairBrn_Click);
+			this.CrrPairBtn.ActiveBackColor = System.Drawing.Color.Black;
+			this.CrrPairBtn.ActiveBorderColor = System.Drawing.Color.Red;
+			this.CrrPairBtn.ActiveForeColor = System.Drawing.Color.White;
+			this.CrrPairBtn.BackColor = System.Drawing.Color.DarkOrange;
+			this.CrrPairBtn.DisabledBackColor = System.Drawing.Color.Black;
+			this.CrrPairBtn.ForeColor = System.Drawing.SystemColors.HighlightText;
+			this.CrrPairBtn.Location = new System.Drawing.Point(80, 0);
+			this.CrrPairBtn.Size = new System.Drawing.Size(80, 20);
+			this.CrrPairBtn.Text = "Currency Pairs";
+			this.CrrPairBtn.TextAlign = OpenNETCF.Drawing.ContentAlignment.MiddleCenter;
+			this.CrrPairBtn.Click += new System.EventHandler(this.CrrPairBtn_Click);
 			// 
 			// textBox1
 			// 
@@ -1036,7 +1036,7 @@ namespace Currency
 			this.Controls.Add(this.RemoveBtn);
 			this.Controls.Add(this.EditBtn);
 			this.Controls.Add(this.AddBtn);
-			this.Controls.Add(this.CrrPairBrn);
+			this.Controls.Add(this.CrrPairBtn);
 			this.Controls.Add(this.CrrSetBtn);
 			this.Controls.Add(this.smartGrid1);
 			this.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular);
@@ -1081,7 +1081,7 @@ namespace Currency
 
 			Config c = new Config();
 			c.SetSelectButton(CrrSetBtn);
-			c.SetNormalButton(CrrPairBrn);
+			c.SetNormalButton(CrrPairBtn);
 			c.SetNormalButton(RatesBtn);
 			myEnum = typeEnum.SET;
 			comboBox1.Items.Clear();
@@ -1091,7 +1091,7 @@ namespace Currency
 			arraySets = ioManage.LoadSets(CalneTo.Config.localDataIOSETS);
 			if(arraySets!=null)
 			{
-			 if(this.menuItem3.Checked)
+			 if(this.menuItemOnlineRates.Checked)
 			 {
 			  UpdateArrays(Storage.dataHashTbl);
 			 }
@@ -1148,7 +1148,7 @@ namespace Currency
 		/// The pair view mirrors CrrSetBtn_Click. It reads the pairs file and uses the pair wording
 		/// for the add, edit and remove buttons.
 		/// </summary>
-		private void CrrPairBrn_Click(object sender, System.EventArgs e)
+		private void CrrPairBtn_Click(object sender, System.EventArgs e)
 		{
 			this.panel3.Visible = false;
 			this.smartGrid1.Rows.Clear();
@@ -1157,7 +1157,7 @@ namespace Currency
 			RemoveBtn.Text = ResourseReader.GetExternalValue("8","System",CalneTo.Config.language);
 
 			Config c = new Config();
-			c.SetSelectButton(CrrPairBrn);
+			c.SetSelectButton(CrrPairBtn);
 			c.SetNormalButton(CrrSetBtn);
 			c.SetNormalButton(RatesBtn);
 			myEnum = typeEnum.PAIR;
@@ -1165,7 +1165,7 @@ namespace Currency
 			arrayPairs = ioManage.LoadSets(CalneTo.Config.localDataIOPAIRS);
 			if(arrayPairs!=null)
 			{
-			 if(this.menuItem3.Checked)
+			 if(this.menuItemOnlineRates.Checked)
 			 {
 			  UpdateArrays(Storage.dataHashTbl);
 			 }
@@ -1199,12 +1199,12 @@ namespace Currency
 		/// times the rate difference, not a percentage. For example, amount 100 with vOld 1.10 and
 		/// vNew 1.12 gives 100*0.02 = 2, shown with a leading "+". Equal rates give "NA".
 		/// </summary>
-		private string[] GetResults(double vOld, double vNew, string inAmout,string outAmout,string inName,string outName)
+		private string[] GetResults(double vOld, double vNew, string inAmount,string outAmount,string inName,string outName)
 		{
 			string percent = "";
 			// The amount is parsed with the device number format, so the decimal separator must
 			// match the one the keypad inserts.
-			double kofOut = double.Parse(inAmout,CalneTo.Config.devNFI);
+			double kofOut = double.Parse(inAmount,CalneTo.Config.devNFI);
 				
 			
 			if (vNew > vOld)
@@ -1221,7 +1221,7 @@ namespace Currency
 			{
 				percent =  "NA";
 			}
-  		string[] result ={inAmout,inName," = ",Utility.FillSTR(outAmout,"0",4),outName,percent,Utility.GetPercent(vOld,vNew,4)};
+  		string[] result ={inAmount,inName," = ",Utility.FillSTR(outAmount,"0",4),outName,percent,Utility.GetPercent(vOld,vNew,4)};
             return result;
 		}
   /// <summary>
@@ -1381,7 +1381,7 @@ namespace Currency
 		    updated = cn.Update(CalneTo.Config.updateURL);
 		}
 
-		private void menuItemUpdate_Click(object sender, System.EventArgs e)
+		private void menuItemOnlineUpdate_Click(object sender, System.EventArgs e)
 		{
             DialogResult result = MessageBox.Show("Do you have internet connection?","Online update",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1);
             if(result==DialogResult.Yes)
@@ -1428,7 +1428,7 @@ namespace Currency
         // The change and percent columns compare against the previous online table. In manual mode
         // they are shown as "NA" in black. In online mode a '-' anywhere in the text turns the
         // cell red instead of blue.
-        if(menuItem3.Checked == true)
+        if(menuItemOnlineRates.Checked == true)
         {
 			    e.Cell.Style = smartGrid1.Styles["Number_blue"];
 			    if (e.Cell.Row.StringData[5].IndexOf('-') != -1)
@@ -1444,7 +1444,7 @@ namespace Currency
 			}
 			if (e.Cell.ColumnIndex == 6 && e.Cell.Row.StringData!=null)
 			{
-				if(menuItem3.Checked == true)
+				if(menuItemOnlineRates.Checked == true)
                 {
 				e.Cell.Style = smartGrid1.Styles["Number_blue"];
 				if (e.Cell.Row.StringData[6].IndexOf('-') != -1)
@@ -1537,7 +1537,7 @@ namespace Currency
 						{
 						 for(int i = 0; i<arraySets.Count;i++)
 						 {
-							((CurrencySet)arraySets[i]).UpdateValues(this.menuItem3.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
+							((CurrencySet)arraySets[i]).UpdateValues(this.menuItemOnlineRates.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
 							comboBox1.Items.Add(((CurrencySet)arraySets[i]).getName());
 						 }
 						 if(comboBox1.Items.Count>0)
@@ -1575,7 +1575,7 @@ namespace Currency
 						{
 						  for(int i = 0; i<arrayPairs.Count;i++)
 						  {
-							((CurrencySet)arrayPairs[i]).UpdateValues(this.menuItem3.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
+							((CurrencySet)arrayPairs[i]).UpdateValues(this.menuItemOnlineRates.Checked ? Storage.dataHashTbl : Storage.manualdataHashTbl);
 							comboBox1.Items.Add(((CurrencySet)arrayPairs[i]).getName());
 						  }
 						  if(comboBox1.Items.Count>0)
@@ -1608,7 +1608,7 @@ namespace Currency
                 case typeEnum.PAIR:
 
                     Config c = new Config();
-                    c.SetSelectButton(CrrPairBrn);
+                    c.SetSelectButton(CrrPairBtn);
                     c.SetNormalButton(CrrSetBtn);
                     myEnum = typeEnum.PAIR;
 
@@ -1616,7 +1616,7 @@ namespace Currency
                     this.arrayPairs = ioManage.LoadSets(CalneTo.Config.localDataIOPAIRS);
                     if(arrayPairs!=null)
                     {
-                     if(this.menuItem3.Checked)
+                     if(this.menuItemOnlineRates.Checked)
                      {
                       UpdateArrays(Storage.dataHashTbl);
                      }
@@ -1645,13 +1645,13 @@ namespace Currency
                 case typeEnum.SET:
                  Config c2 = new Config();
                  c2.SetSelectButton(CrrSetBtn);
-                 c2.SetNormalButton(CrrPairBrn);
+                 c2.SetNormalButton(CrrPairBtn);
                  myEnum = typeEnum.SET;
                     comboBox1.Items.Clear();
 				    this.arraySets = ioManage.LoadSets(CalneTo.Config.localDataIOSETS);
 				    if(this.arraySets!=null)
 				    {
-				     if(this.menuItem3.Checked)
+				     if(this.menuItemOnlineRates.Checked)
 				     {
 				      UpdateArrays(Storage.dataHashTbl);
 				     }
@@ -1700,8 +1700,8 @@ namespace Currency
 
 		private void menuItemManualUpdate_Click(object sender, System.EventArgs e)
 		{
-			this.RatesForm = new ManualRatesForm();
-			this.RatesForm.Show();
+			this.manualRatesForm = new ManualRatesForm();
+			this.manualRatesForm.Show();
 		}
 		/// <summary>
 		/// Passes the base currency name first, followed by each member name, as the initial
@@ -1746,7 +1746,7 @@ namespace Currency
         /// Extracts the help pages for the current language into the Help folder and opens them. If
         /// both Help.html and Help.htm exist, Help.htm wins because it is checked last.
         /// </summary>
-        private void menuItem7_Click(object sender, EventArgs e)
+        private void menuItemShowHelp_Click(object sender, EventArgs e)
         {
             System.Collections.ArrayList mS;
             mS = ResourseReader.GetHTM(CalneTo.Config.language, "Help");
@@ -1762,17 +1762,17 @@ namespace Currency
              strms[i] = ((ResourseReader.HelpStream)mS[i]).stream; 
              string NameFile = ((ResourseReader.HelpStream)mS[i]).name;
              FileStream fl = new FileStream(CalneTo.Config.localPath+"\\Help\\"+NameFile, FileMode.Create, FileAccess.Write);
-             BinaryReader peaddata = new BinaryReader(strms[i]);
-             BinaryWriter pewritedata = new BinaryWriter(fl);
+             BinaryReader reader = new BinaryReader(strms[i]);
+             BinaryWriter writer = new BinaryWriter(fl);
              // Copies the stream one byte at a time until its position reaches its length.
-             while (peaddata.BaseStream.Position < peaddata.BaseStream.Length)
+             while (reader.BaseStream.Position < reader.BaseStream.Length)
              {   
-               pewritedata.Write(peaddata.ReadByte());
+               writer.Write(reader.ReadByte());
              }
-             pewritedata.Flush();      
+             writer.Flush();      
              fl.Flush();             
-             pewritedata.Close();
-             peaddata.Close();
+             writer.Close();
+             reader.Close();
              fl.Close();
             }         
             
@@ -1803,7 +1803,7 @@ namespace Currency
         /// Writes the About page for the current language to About.htm line by line and opens it
         /// with the shell.
         /// </summary>
-        private void menuItem6_Click(object sender, EventArgs e)
+        private void menuItemAbout_Click(object sender, EventArgs e)
         {
              System.Collections.ArrayList mS;
              mS = ResourseReader.GetHTM(CalneTo.Config.language, "About");
@@ -1856,9 +1856,9 @@ namespace Currency
         private void newItem_Click(object sender, System.EventArgs e)
         {
         Registry r = new Registry();
-        for(int i = 0;i<this.menuItemFile.MenuItems.Count;i++)
+        for(int i = 0;i<this.menuItemLanguage.MenuItems.Count;i++)
         {
-        this.menuItemFile.MenuItems[i].Checked = false;
+        this.menuItemLanguage.MenuItems[i].Checked = false;
         }
         ((MenuItem)sender).Checked = true;
         r.SetLanguage((string)langNames[((MenuItem)sender).Text]);
@@ -1873,7 +1873,7 @@ namespace Currency
 		{
 			Config c = new Config();
 			c.SetSelectButton(RatesBtn);
-			c.SetNormalButton(CrrPairBrn);
+			c.SetNormalButton(CrrPairBtn);
 			c.SetNormalButton(CrrSetBtn);
             c.SetSelectButton(ChangeBtn);
             Rates rate = new Rates(this.smartGrid2, this.smartGrid3, this.ChangeBtn, this.label3, this.panel3,
@@ -1915,17 +1915,17 @@ namespace Currency
         /// The two rate menu items act as a pair: exactly one is checked. The check state is what
         /// the other handlers read to choose a rate table.
         /// </summary>
-        private void menuItem3_Click(object sender, System.EventArgs e)
+        private void menuItemOnlineRates_Click(object sender, System.EventArgs e)
         {
-            this.menuItem3.Checked = true;
-            this.menuItem4.Checked = false;
+            this.menuItemOnlineRates.Checked = true;
+            this.menuItemManualRates.Checked = false;
             this.UpdateArrays(Storage.dataHashTbl);
             this.ReloadItems();
         }
-        private void menuItem4_Click(object sender, System.EventArgs e)
+        private void menuItemManualRates_Click(object sender, System.EventArgs e)
         {
-            this.menuItem3.Checked = false;
-            this.menuItem4.Checked = true;
+            this.menuItemOnlineRates.Checked = false;
+            this.menuItemManualRates.Checked = true;
             this.UpdateArrays(Storage.manualdataHashTbl);
             this.ReloadItems();
         }
@@ -1955,7 +1955,7 @@ namespace Currency
                 rt.Reload(CalneTo.Config.localDataDir + "\\rates.txt", Storage.dataHashTbl);
                 rt.Reload(CalneTo.Config.localDataDir + "\\rates_old.txt", Storage.olddataHashTbl);
                 this.smartGrid1.Rows.Clear();
-                if (this.menuItem3.Checked)
+                if (this.menuItemOnlineRates.Checked)
                 {
                     this.UpdateArrays(Storage.dataHashTbl);
                 }
