@@ -42,7 +42,7 @@ namespace Currency
 		private OpenNETCF.Windows.Forms.ButtonEx DeleteBtn;
 		private OpenNETCF.Windows.Forms.ButtonEx ExitBtn;
 		private System.Windows.Forms.ContextMenu contextMenu2;
-		private System.Windows.Forms.MenuItem menuItemRemoveLastItem;
+		private System.Windows.Forms.MenuItem menuItemRemoveItem;
 		private string mode;
 
 		void SetSystemNames(){
@@ -109,7 +109,7 @@ namespace Currency
 			this.label1 = new System.Windows.Forms.Label();
 			this.smartGrid2 = new Renvaren.Controls.SmartGrid.SmartGrid();
 			this.contextMenu2 = new System.Windows.Forms.ContextMenu();
-			this.menuItemRemoveLastItem = new System.Windows.Forms.MenuItem();
+			this.menuItemRemoveItem = new System.Windows.Forms.MenuItem();
 			this.SaveBtn = new OpenNETCF.Windows.Forms.ButtonEx();
 			this.AddItemBtn = new OpenNETCF.Windows.Forms.ButtonEx();
 			this.DeleteBtn = new OpenNETCF.Windows.Forms.ButtonEx();
@@ -207,12 +207,12 @@ namespace Currency
 			//
 			// contextMenu2
 			//
-			this.contextMenu2.MenuItems.Add(this.menuItemRemoveLastItem);
+			this.contextMenu2.MenuItems.Add(this.menuItemRemoveItem);
 			//
-			// menuItemRemoveLastItem
+			// menuItemRemoveItem
 			//
-			this.menuItemRemoveLastItem.Text = "Remove Item";
-			this.menuItemRemoveLastItem.Click += new System.EventHandler(this.menuItemRemoveLastItem_Click);
+			this.menuItemRemoveItem.Text = "Remove Item";
+			this.menuItemRemoveItem.Click += new System.EventHandler(this.menuItemRemoveItem_Click);
 			//
 			// SaveBtn
 			//
@@ -337,7 +337,7 @@ namespace Currency
 			if (mode != "EDIT")
 			{
 				DeleteBtn.Enabled = false;
-				menuItemRemoveLastItem.Enabled=false;
+				menuItemRemoveItem.Enabled=false;
 			}
 			
 			ReloadItems();
@@ -455,7 +455,7 @@ namespace Currency
 			AddItemBtn_Click(sender, e);
 		}
 
-		private void menuItemRemoveLastItem_Click(object sender, System.EventArgs e)
+		private void menuItemRemoveItem_Click(object sender, System.EventArgs e)
 		{
 			DeleteBtn_Click(sender, e);
 		}
@@ -565,7 +565,7 @@ namespace Currency
 			}
 			
 			DeleteBtn.Enabled = true;
-			menuItemRemoveLastItem.Enabled=true;
+			menuItemRemoveItem.Enabled=true;
 		}
 
 		private void DeleteBtn_Click(object sender, System.EventArgs e)
@@ -625,7 +625,7 @@ namespace Currency
 			if (smartGrid2.Rows.Count == 0)
 			{
 				DeleteBtn.Enabled = false;
-				menuItemRemoveLastItem.Enabled=false;
+				menuItemRemoveItem.Enabled=false;
 			}
 		}
 
@@ -686,18 +686,18 @@ namespace Currency
 						if (smartGrid2.Rows[smartGrid2.ActiveRowIndex].StringData[1] == newSet.GetBase().Name)
 						{
 							DeleteBtn.Text = ResourseReader.GetExternalValue("52", "System", CalneTo.Config.language);
-							this.menuItemRemoveLastItem.Text = this.DeleteBtn.Text;
+							this.menuItemRemoveItem.Text = this.DeleteBtn.Text;
 						}
 						else
 						{
 							DeleteBtn.Text = ResourseReader.GetExternalValue("29", "System", CalneTo.Config.language);
-							menuItemRemoveLastItem.Text = this.DeleteBtn.Text;
+							menuItemRemoveItem.Text = this.DeleteBtn.Text;
 						}
 					}
 					else
 					{
 						DeleteBtn.Text = ResourseReader.GetExternalValue("29", "System", CalneTo.Config.language);
-						menuItemRemoveLastItem.Text = this.DeleteBtn.Text;
+						menuItemRemoveItem.Text = this.DeleteBtn.Text;
 					}
 				}
 				

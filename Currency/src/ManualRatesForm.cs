@@ -481,8 +481,8 @@ namespace Currency
             {
                 // The rate is parsed with en-US rules, so '.' is the decimal separator whatever
                 // the device culture. Empty text is no rate, and the table keeps its entry.
-                CultureInfo elGR = new CultureInfo("en-US");
-                System.Globalization.NumberFormatInfo nfi = elGR.NumberFormat;
+                CultureInfo enUS = new CultureInfo("en-US");
+                System.Globalization.NumberFormatInfo nfi = enUS.NumberFormat;
                 double val;
                 if (!double.TryParse(textBox2.Text, NumberStyles.Float, nfi, out val))
                 {

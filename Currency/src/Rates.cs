@@ -74,7 +74,7 @@ namespace Currency
 		/// </summary>
 		private void ReloadItems()
 		{
-			bool test = false;
+			bool itemPresent = false;
             for(int i=0;i<this.arrValues.Count;i++)
 			{
                 Row rowCurrency = new Row();
@@ -86,16 +86,16 @@ namespace Currency
 				{
 					if(this.smartGrid1.Rows[j].StringData[1] != (string)this.arrValues[i])
 					{
-						test = false;
+						itemPresent = false;
 					}
 					else
 					{
-						test = true;
+						itemPresent = true;
 						break;
 					}
 
 				}
-				if(test == false)
+				if(itemPresent == false)
 				{
 					this.smartGrid1.Rows.Add(rowCurrency);
 				}

@@ -60,7 +60,7 @@ namespace Currency
 		private void ReloadItems()
 		{
 			
-			bool test = false;
+			bool itemPresent = false;
             for(int i=0;i<arrValues.Count;i++)
 			{
                 Row rowCurrency = new Row();
@@ -70,20 +70,20 @@ namespace Currency
                                                           (string)CalneTo.Storage.namesHashTbl[(string)arrValues[i]]};
 				for(int j=0;j<this.smartGrid2.Rows.Count;j++)
 				{
-					// A match stops the scan with test true. An empty smartGrid2 leaves test
-					// false, so every currency is added.
+					// A match stops the scan with itemPresent true. An empty smartGrid2 leaves
+					// itemPresent false, so every currency is added.
 					if(this.smartGrid2.Rows[j].StringData[1] != (string)arrValues[i])
 					{
-						test = false;
+						itemPresent = false;
 					}
 					else
 					{
-						test = true;
+						itemPresent = true;
 						break;
 					}
 
 				}
-				if(test == false)
+				if(itemPresent == false)
 				{
 					this.smartGrid1.Rows.Add(rowCurrency);
 				}
