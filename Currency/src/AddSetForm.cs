@@ -320,8 +320,7 @@ namespace Currency
 			// the "№" value shown in both grids.
 			for (int i = 0; i < Storage.dataHashTbl.Count; i++)
 			{
-				object[] values = new object[2];
-				values = (object[])Storage.dataHashTbl[i];
+				object[] values = Storage.dataHashTbl[i];
 				arrValues.Add((string)values[0]);
 			}
 			arrValues.Sort();
@@ -574,8 +573,7 @@ namespace Currency
 			// bounds-checked before use.
 			if ((smartGrid2.ActiveRowIndex != -1)&&(smartGrid2.ActiveRowIndex < smartGrid2.Rows.Count))
 			{
-				string itemToReload = "";
-				itemToReload = smartGrid2.Rows[smartGrid2.ActiveRowIndex].StringData[1];
+				string itemToReload = smartGrid2.Rows[smartGrid2.ActiveRowIndex].StringData[1];
 				
 				smartGrid2.Rows.RemoveAt(smartGrid2.ActiveRowIndex);
 				

@@ -313,7 +313,6 @@ namespace Currency
 		private bool updated = false;
 
 		#endregion
-		public int i = 0;
 		private enum typeEnum{SET,PAIR};
 
 
@@ -1352,9 +1351,7 @@ namespace Currency
 		// any device number format.
 		if(tmpText[0].ToString()==CalneTo.Config.devNFI.NumberDecimalSeparator)
 		{
-		string tmp = "0";
-		tmp+=tmpText;
-		tmpText = tmp;
+		tmpText = "0"+tmpText;
 		this.textBox1.Text = tmpText;
 		this.textBox1.Select(this.textBox1.Text.Length,0);
 		}
@@ -1814,7 +1811,7 @@ namespace Currency
              {
               Directory.CreateDirectory(CalneTo.Config.localPath+"\\Help");
              }
-                strms[0] = ((ResourseReader.HelpStream)mS[i]).stream; 
+                strms[0] = ((ResourseReader.HelpStream)mS[0]).stream; 
                 StreamReader sr = new StreamReader(strms[0]);
                 StreamWriter sw = new StreamWriter(CalneTo.Config.localPath+"\\Help\\About.htm");
                 while(sr.Peek()>=0)

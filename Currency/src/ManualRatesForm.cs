@@ -417,8 +417,7 @@ namespace Currency
             this.arrValues.Clear();
             for (int i = 0; i < CalneTo.Storage.manualdataHashTbl.Count; i++)
             {
-                object[] tmp = new object[2];
-                tmp = (object[])CalneTo.Storage.manualdataHashTbl[i];
+                object[] tmp = CalneTo.Storage.manualdataHashTbl[i];
                 this.arrValues.Add((string)tmp[0]);
             }
             // Codes are sorted before the rows are built, so the row number follows alphabetical

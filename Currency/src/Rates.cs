@@ -111,8 +111,7 @@ namespace Currency
 			arrValues.Clear();
 			for(int i=0;i<CalneTo.Storage.dataHashTbl.Count;i++)
 			{
-				object[] objVals = new object[2];
-				objVals = CalneTo.Storage.dataHashTbl[i];
+				object[] objVals = CalneTo.Storage.dataHashTbl[i];
 				arrValues.Add((string)objVals[0]);
 			}
 			arrValues.Sort();
@@ -170,8 +169,7 @@ namespace Currency
 		/// </summary>
 		private void FillSets(string baseName)
 		{			
-			ArrayList list = new ArrayList();
-			list = this.globalSet.CalculateSet(1.0, 4, false);
+			ArrayList list = this.globalSet.CalculateSet(1.0, 4, false);
 			double val = 0; 
 			for(int i=0;i<list.Count;i++)
 			{

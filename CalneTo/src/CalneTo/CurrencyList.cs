@@ -116,8 +116,7 @@ namespace CalneTo
 			{
 				if(index>resArray.Count)
 				{
-					System.IndexOutOfRangeException e = new IndexOutOfRangeException();
-					throw(e);
+					throw new IndexOutOfRangeException();
 				}
 				else
 				{
@@ -151,8 +150,7 @@ namespace CalneTo
 		public void Clear()
 		{
 			resArray.Clear();
-			CurrencyItem ci = null;
-			baseItem = ci;
+			baseItem = null;
 			setName = "";
 			HaveBase = false;
 			lcount = 0;
@@ -196,8 +194,7 @@ namespace CalneTo
 		#region Base Ops
 		public void RemoveBase()
 		{
-			CurrencyItem temp = null;
-			baseItem = temp;
+			baseItem = null;
 			HaveBase = false;
 		}
 
@@ -277,7 +274,7 @@ namespace CalneTo
 					}
 					else
 					{
-						tempRes.toAmount = (double)(baseAmount*((CurrencyItem)resArray[1]).Val/(double)baseItem.Val);
+						tempRes.toAmount = baseAmount*((CurrencyItem)resArray[1]).Val/baseItem.Val;
 						tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 						if(tempRes.toAmount==0) tempRes.toAmount = -1;
 						resultValues.Add(tempRes);
@@ -297,7 +294,7 @@ namespace CalneTo
 					}
 					else
 					{
-						tempRes.toAmount = (double)(baseAmount*baseItem.Val/((CurrencyItem)resArray[1]).Val);
+						tempRes.toAmount = baseAmount*baseItem.Val/((CurrencyItem)resArray[1]).Val;
 						tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 						if(tempRes.toAmount==0) tempRes.toAmount = -1;
 						resultValues.Add(tempRes);
@@ -323,7 +320,7 @@ namespace CalneTo
 							}
 							else
 							{
-								tempRes.toAmount = (double)(baseAmount*((CurrencyItem)resArray[i]).Val/baseItem.Val);
+								tempRes.toAmount = baseAmount*((CurrencyItem)resArray[i]).Val/baseItem.Val;
 								tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 								if(tempRes.toAmount==0) tempRes.toAmount = -1;
 								resultValues.Add(tempRes);
@@ -346,7 +343,7 @@ namespace CalneTo
 							}
 							else
 							{
-								tempRes.toAmount = (double)(baseAmount*baseItem.Val/((CurrencyItem)resArray[i]).Val);
+								tempRes.toAmount = baseAmount*baseItem.Val/((CurrencyItem)resArray[i]).Val;
 								tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 								if(tempRes.toAmount==0) tempRes.toAmount = -1;
 								resultValues.Add(tempRes);
@@ -381,7 +378,7 @@ namespace CalneTo
 					}
 					else
 					{
-						tempRes.toAmount = (double)(baseAmount*((CurrencyItem)resArray[1]).Val/(double)baseItem.Val);
+						tempRes.toAmount = baseAmount*((CurrencyItem)resArray[1]).Val/baseItem.Val;
 						tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 						if(tempRes.toAmount==0) tempRes.toAmount = -1;
 						resultValues.Add(tempRes);
@@ -401,7 +398,7 @@ namespace CalneTo
 					}
 					else
 					{
-						tempRes.toAmount = (double)(baseAmount*baseItem.Val/((CurrencyItem)resArray[1]).Val);
+						tempRes.toAmount = baseAmount*baseItem.Val/((CurrencyItem)resArray[1]).Val;
 						tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 						if(tempRes.toAmount==0) tempRes.toAmount = -1;
 						resultValues.Add(tempRes);
@@ -427,7 +424,7 @@ namespace CalneTo
 							}
 							else
 							{
-								tempRes.toAmount = (double)(baseAmount*((CurrencyItem)resArray[i]).Val/baseItem.Val);
+								tempRes.toAmount = baseAmount*((CurrencyItem)resArray[i]).Val/baseItem.Val;
 								tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 								if(tempRes.toAmount==0) tempRes.toAmount = -1;
 								resultValues.Add(tempRes);
@@ -450,7 +447,7 @@ namespace CalneTo
 							}
 							else
 							{
-								tempRes.toAmount = (double)(baseAmount*baseItem.Val/((CurrencyItem)resArray[i]).Val);
+								tempRes.toAmount = baseAmount*baseItem.Val/((CurrencyItem)resArray[i]).Val;
 								tempRes.toAmount = System.Math.Round(tempRes.toAmount,accuracy);
 								if(tempRes.toAmount==0) tempRes.toAmount = -1;
 								resultValues.Add(tempRes);

@@ -82,7 +82,6 @@ namespace CalneTo
 		
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(System.Windows.Forms.Control));
 			this.but0 = new BelsaDex.ImageButton();
 			this.but9 = new BelsaDex.ImageButton();
 			this.but8 = new BelsaDex.ImageButton();

@@ -91,8 +91,7 @@ namespace CalneTo
 			{
 				Assembly resources = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
 				Stream str = resources.GetManifestResourceStream("Resources.Images."+id+ext);
-				Bitmap b = new Bitmap(str);
-				return b;
+				return new Bitmap(str);
 			}
 			catch {return null;}
 			
@@ -107,8 +106,7 @@ namespace CalneTo
 			{
 				Assembly resources = Assembly.LoadFrom(Config.localPath+"\\Resources.dll");
 				Stream str = resources.GetManifestResourceStream("Resources.Images."+id+".png");
-				Bitmap b = new Bitmap(str);
-				return b;
+				return new Bitmap(str);
 			}
 			catch { return null; }
 		}

@@ -85,8 +85,7 @@ namespace CalneTo
 			BinaryWriter bw = new BinaryWriter(fs);
 			for (int i = 0;i<hash.Count;i++)
 			{
-				object [] tmpHash = new object[2];
-				tmpHash = (object[])hash[i];
+				object [] tmpHash = hash[i];
 				bw.Write((string)tmpHash[0]);
 				bw.Write((double)tmpHash[1]);
 			}
