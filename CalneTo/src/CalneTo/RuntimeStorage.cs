@@ -147,7 +147,7 @@ namespace CalneTo
 					{
 						string key = "";
 						double val = 0;
-						for (int i=0;i<3;i++)
+						for (int i=0;i<Config.rawInfo.id;i++)
 						{
 							key+=br.ReadChar();
 						}
@@ -161,7 +161,7 @@ namespace CalneTo
 								endMark = true;
 								break;
 							}
-							if (CH == ',')
+							if (CH == Config.rawInfo.del)
 								break;
 							val2 += CH;
 						}
