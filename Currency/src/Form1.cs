@@ -351,7 +351,6 @@ namespace Currency
 			c.SetNormalButton(AddBtn);
 			c.SetNormalButton(EditBtn);
 			c.SetNormalButton(RemoveBtn);
-			// X colors
             c.SetNormalButton(b0);
             c.SetNormalButton(b1);
             c.SetNormalButton(b2);
@@ -364,7 +363,6 @@ namespace Currency
             c.SetNormalButton(b9);
             c.SetNormalButton(bDot);
             c.SetSelectButton(bDel);
-            // X end
 		}
 
 		/// <summary>
@@ -1315,7 +1313,6 @@ namespace Currency
         /// </summary>
         private void textBox1_TextChanged(object sender, System.EventArgs e)
 		{
-		// std<
         string tmpText = "";
 		string nums = "0123456789";
         int separatorCounter = 0;
@@ -1366,7 +1363,6 @@ namespace Currency
          // Empty input clears the results instead of showing stale rows.
          smartGrid1.Rows.Clear();
         }
-		// std>
 		}
 		/// <summary>
 		/// Runs on updateThread. It only sets the updated flag, and timer1_Tick on the UI thread
