@@ -1198,7 +1198,7 @@ namespace Currency
 		/// </summary>
 		private string[] GetResults(double vOld, double vNew, string inAmount,string outAmount,string inName,string outName)
 		{
-			string percent = "";
+			string change = "";
 			// The amount is parsed with the device number format, so the decimal separator must
 			// match the one the keypad inserts.
 			double kofOut = double.Parse(inAmount,CalneTo.Config.devNFI);
@@ -1206,19 +1206,19 @@ namespace Currency
 			
 			if (vNew > vOld)
 			{
-				percent = "+" + Utility.FillSTR(Math.Round(kofOut*(vNew-vOld),8).ToString(),"0",8);
+				change = "+" + Utility.FillSTR(Math.Round(kofOut*(vNew-vOld),8).ToString(),"0",8);
 			}
 			if (vNew < vOld)
 			{
-				percent = Utility.FillSTR(Math.Round(kofOut*(vNew-vOld),8).ToString(),"0",8);
+				change = Utility.FillSTR(Math.Round(kofOut*(vNew-vOld),8).ToString(),"0",8);
 			}
 			// Exact equality also covers the case where both tables hold the same value, for
 			// example right after a manual load.
 			if (vNew == vOld)
 			{
-				percent =  "NA";
+				change =  "NA";
 			}
-  		string[] result ={inAmount,inName," = ",Utility.FillSTR(outAmount,"0",4),outName,percent,Utility.GetPercent(vOld,vNew,4)};
+  		string[] result ={inAmount,inName," = ",Utility.FillSTR(outAmount,"0",4),outName,change,Utility.GetPercent(vOld,vNew,4)};
             return result;
 		}
   /// <summary>
